@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class BuyNowButton : MonoBehaviour {
+
+    public CDKeyScreen cdkeyScreen;
+
+    void OnClick(OnClickInfo info)
+    {
+        cdkeyScreen.ShowAtMap();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CatchClick : MonoBehaviour {
+
+    void OnClick(OnClickInfo info)
+    {
+        info.Consumed = true;
+    }
+}

@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// OK button whose look comes from ButtonMaterials indexed by ShipInfoOkButtonType, and which
+/// carries a pending ability index to ShipInfo.
+/// </summary>
+public class ShipInfoOkButton : MonoBehaviour
+{
+    public ShipInfo ShipInfo;
+
+    public List<Material> ButtonMaterials;
+    public List<Material> ButtonClickMaterials;
+
+    private MainMenuAudioHelper audioHelper;
+
+    private int? upgradeUnlockIndex;
+
+    private void Start()
+    {
+        audioHelper = FindObjectOfType(typeof(MainMenuAudioHelper)) as MainMenuAudioHelper;
+    }
+
+    void OnClick(OnClickInfo info)
+    {
+        this.ShipInfo.OkClicked(this.upgradeUnlockIndex);
+        info.Consumed = true;
+        this.audioHelper.PlayClip(MainMenuClip.ShipSelectOk);
+    }
+
+    internal void Init(ShipInfoOkButtonType buttonType)
+    {
+        renderer.material = ButtonMaterials[(int)buttonType];
+        // Any new state clears a stale ability index so a later OK cannot unlock by accident.
+        this.upgradeUnlockIndex = null;
+    }
+
+    internal void AbilityUnlock(int UpgradeIndex)
+    {
+        this.upgradeUnlockIndex = UpgradeIndex;
+        // Material 0 is the same one Init uses for the Unlock type, assuming that enum value is 0.
+        renderer.material = ButtonMaterials[0];
+        gameObject.SetActiveRecursively(true);
+    }
+}

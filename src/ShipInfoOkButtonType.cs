@@ -1,0 +1,7 @@
+public enum ShipInfoOkButtonType
+{
+    Unlock,
+    Ok,
+    Purchase,
+    Back
+}
