@@ -14,6 +14,7 @@ public class AudioHelper : MonoBehaviour
     /// </summary>
     private const float duckVolume = 0.5f;
     public List<AudioSource> Music;
+    public GameObject ciwsLaunchSource;
 
     private enum DuckingType
     {

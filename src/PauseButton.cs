@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Declares pause state fields only.
+/// Opens the pause menu on release, or closes it when the game is paused.
 /// </summary>
 public class PauseButton : MonoBehaviour
 {
@@ -9,4 +9,22 @@ public class PauseButton : MonoBehaviour
     public GameObject MainMenuObject;
     private GameWorldView gameWorld;
     public GameObject PauseHoldText;
+
+    void Start()
+    {
+        gameWorld = GameWorldView.GameWorldStatic;
+    }
+
+    void OnClick(OnClickInfo info)
+    {
+        info.Consumed = true;
+    }
+
+    void OnUp(OnUpInfo info)
+    {
+        if (gameWorld.IsPaused)
+            gameWorld.ShowPauseMenu(false);
+        else
+            gameWorld.ShowMenu();
+    }
 }

@@ -902,7 +902,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
                 }
                 else
                 {
-                    if (aimPosition != null && Model.Weapon1.CanFire(VectorHelpers.ToVector2Pos((Vector3) aimPosition)) == FireAtPositionResult.Success)
+                    if (aimPosition != null && Model.Weapon1.CanFire(VectorHelpers.ToVector2Pos((Vector3) aimPosition)) == FireAtPositionResult.CanHitTarget)
                     {
                         var turretRightDir = aimPosition.Value - VectorHelpers.ToVector3Pos(Model.Weapon1.Position, ((Vector3) aimPosition).z);
                         turretRightDir.Normalize();
@@ -943,7 +943,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
                         {
                             if (gameWorld.currentWeapon == Model.Weapon2 || gameWorld.currentWeapon2 == Model.Weapon2)
                             {
-                                if (aimPosition != null && Model.Weapon2.CanFire(VectorHelpers.ToVector2Pos((Vector3) aimPosition)) == FireAtPositionResult.Success)
+                                if (aimPosition != null && Model.Weapon2.CanFire(VectorHelpers.ToVector2Pos((Vector3) aimPosition)) == FireAtPositionResult.CanHitTarget)
                                 {
                                     var turretRightDir = aimPosition.Value - VectorHelpers.ToVector3Pos(Model.Weapon2.Position, ((Vector3) aimPosition).z);
                                     turretRightDir.Normalize();

@@ -5,7 +5,7 @@ using BattleGroupModel;
 /// Converts model coordinates, based on a 960x640 layout with the origin at the centre, into Unity
 /// vectors.
 /// </summary>
-public class VectorHelpers
+public static class VectorHelpers
 {
 	private static float offsetAmount;
 	private static UnityEngine.Vector2 screenSize;
@@ -29,17 +29,17 @@ public class VectorHelpers
 		}
 	}
 
-	public static Vector3 ToVector3Pos(BattleGroupModel.Vector2 vec)
+	public static Vector3 ToVector3Pos(this BattleGroupModel.Vector2 vec)
 	{
 		return ToVector3Pos (vec, 0f);
 	}
 
-    public static Vector3 ToVector3Pos(iVector2 vec)
+    public static Vector3 ToVector3Pos(this iVector2 vec)
     {
         return ToVector3Pos(vec, 0);
     }
 
-    public static Vector3 ToVector3Pos(BattleGroupModel.Vector2 vec, float z)
+    public static Vector3 ToVector3Pos(this BattleGroupModel.Vector2 vec, float z)
 	{
 		if (!ratioNeeded)
 		{
@@ -52,7 +52,7 @@ public class VectorHelpers
 		return new Vector3 (vec.X - (halfWay * offsetAmount), vec.Y, z);
 	}
 
-    public static Vector3 ToVector3Pos(iVector2 vec, int z)
+    public static Vector3 ToVector3Pos(this iVector2 vec, int z)
     {
         if (!ratioNeeded)
         {
@@ -63,7 +63,7 @@ public class VectorHelpers
         return new Vector3(vec.X - (halfWay * offsetAmount), vec.Y, z);
     }
 	
-	public static BattleGroupModel.Vector2 ToVector2Pos(Vector3 vec)
+	public static BattleGroupModel.Vector2 ToVector2Pos(this Vector3 vec)
 	{		
 		float halfWay = Mathf.Clamp(vec.x, -halfScreenSize.x, halfScreenSize.x) / halfScreenSize.x;
 		// Reverses the ToVector3Pos shift; it skips the ratioNeeded check, but with offsetAmount 0
@@ -76,22 +76,22 @@ public class VectorHelpers
 	/// <summary>
 	/// These overloads go through ToVector3Pos, but the ones that take a z never apply the offset.
 	/// </summary>
-	public static Vector3 ToVector3(BattleGroupModel.Vector2 vec)
+	public static Vector3 ToVector3(this BattleGroupModel.Vector2 vec)
 	{
 		return ToVector3Pos(vec, 0f);
 	}
 
-    public static Vector3 ToVector3(iVector2 vec)
+    public static Vector3 ToVector3(this iVector2 vec)
     {
         return ToVector3Pos(vec, 0);
     }
 
-    public static Vector3 ToVector3(BattleGroupModel.Vector2 vec, float z)
+    public static Vector3 ToVector3(this BattleGroupModel.Vector2 vec, float z)
 	{
 		return new Vector3 (vec.X, vec.Y, z);
 	}
 
-    public static Vector3 ToVector3(iVector2 vec, int z)
+    public static Vector3 ToVector3(this iVector2 vec, int z)
     {
         return new Vector3(vec.X, vec.Y, z);
     }
