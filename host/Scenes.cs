@@ -156,7 +156,8 @@ public static class Scenes
 
     /// <summary>
     /// Screens, by camera position: 0-3 the level maps at x = 1200 n (map 0 is also the profile
-    /// screen the menu opens on), 4 the ships, 5 the credits, 6 map 0 again, 7-10 the loading
+    /// screen the menu opens on, and holds the demo's levels and the level description), 4 the
+    /// ships, 5 the credits with the URL and rating buttons, 6 map 0 again, 7-10 the loading
     /// screens under the maps. The ship, medal, CD key and resolution panels wait off screen.
     /// </summary>
     static void MainMenu()
@@ -170,7 +171,7 @@ public static class Scenes
         }
         List<GameObject> positions = Enumerable.Range(0, 11).Select(i => Go("Position" + i, null, i < 4 ? i * W : i > 6 ? (i - 7) * W : i == 5 ? W : 0, i < 4 || i == 6 ? 0 : i < 6 ? H : -H, -500)).ToList();
         GameObject overlay = Go("OverlayParent", null, 0, -H, 0);
-        LevelDescription description1 = Text("LevelDescription1", null, 0, H + 240, -1, "").gameObject.AddComponent<LevelDescription>();
+        LevelDescription description1 = Text("LevelDescription1", null, 150, -130, -1, "").gameObject.AddComponent<LevelDescription>();
         LevelDescription description2 = Text("LevelDescription2", overlay, 0, 150, -1, "").gameObject.AddComponent<LevelDescription>();
         TextMesh loadingText = Text("LoadingText", overlay, 0, 0, -1, ""), hintText = Text("HintText", overlay, 0, -100, -1, "");
 
@@ -248,7 +249,7 @@ public static class Scenes
             b.CameraPosition = i / 5;
             b.showInDemo = i < 5;
             b.SelectedImage = Text(level + "Selected", b.gameObject, 0, -25, -1, "(selected)", false).gameObject;
-            LevelStars stars = Quad(level + "Stars", null, x, 50, 0).AddComponent<LevelStars>();
+            LevelStars stars = Text(level + "Stars", null, x, 50, 0, "(stars)").gameObject.AddComponent<LevelStars>();
             stars.LevelName = level;
             stars.StarMaterials = Mats(3, "Stars");
         }
@@ -270,6 +271,16 @@ public static class Scenes
         Nav("About", -380, -250, 0, 5, MainMenuClip.AboutEnter);
         Nav("CreditsBack", W - 380, H - 250, 5, 0, MainMenuClip.GenericExit);
         Text("Credits", Go("CreditsWindow", null, W, H, 0), 0, -200, -1, "Credits").gameObject.AddComponent<CreditsMovement>();
+        Button<GoToURL>("Manual", null, W + 380, H - 250, 0).URL = "http://example.com/manual";
+        Button<GoToURL>("NoLink", null, W + 240, H - 250, 0);
+        for (int i = 0; i < 3; i++)
+        {
+            RatingButton rating = Button<RatingButton>("Rate" + (i + 1), null, W + 100 + 140 * i, H + 250, 0);
+            rating.gameObject.tag = "FunRating";
+            rating.Rating = i + 1;
+            rating.NormalMaterial = Mat("Normal");
+            rating.SelectedMaterial = Mat("Selected");
+        }
 
         // Medals panel.
         Medals medals = Button<Medals>("MedalsPanel", null, 0, 4 * H, -50, 760, 460);
@@ -292,7 +303,8 @@ public static class Scenes
         ShowMedalsButton showMedals = Button<ShowMedalsButton>("Medals", null, -240, -250, 0);
         showMedals.MedalsScreen = medals;
         showMedals.MedalsHelp = Hidden(Text("MedalsHelp", medalsPanel, 0, 210, -1, "Medals are won by playing missions").gameObject);
-        showMedals.childMouseOver = Quad("MedalsHighlight", showMedals.gameObject, 0, 0, -1, false);
+        showMedals.childMouseOver = Text("MedalsHighlight", showMedals.gameObject, 0, 25, -1, "(new medal)", false).gameObject;
+        Anim(showMedals.childMouseOver, "Pulse", 1);
 
         // CD key and demo lock.
         CDKeyChecker checker = Go("CDKeyChecker", null, 0, 0, 0).AddComponent<CDKeyChecker>();
@@ -418,6 +430,24 @@ public static class Scenes
     }
 
     /// <summary>
+    /// A weapon's selection mark: the flash played on selection (its events mark the flash), then
+    /// "Selected"; the ability clips are played by name.
+    /// </summary>
+    static GameObject Selected(string name, GameObject root, float x)
+    {
+        GameObject go = Quad(name, root, x, 0, -1);
+        go.AddComponent<Selection>();
+        Animation a = Anim(go, "Selection", 0.5f);
+        a.clip.AddEvent(new AnimationEvent { functionName = "StartSelection" });
+        a.clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "EndSelection" });
+        foreach (string clip in new[] { "Selected", "SelectionSelected", "SelectionSelectedLarge" })
+        {
+            a.AddClip(new AnimationClip { name = clip, length = 1 }, clip);
+        }
+        return go;
+    }
+
+    /// <summary>
     /// A player ship: the children PlayerCraftView finds by name, and the turrets to click, placed
     /// where the ships' weapons sit (ahead and astern).
     /// </summary>
@@ -425,7 +455,13 @@ public static class Scenes
     {
         PlayerCraftView ship = Go(name, null, 0, 0, 0).AddComponent<PlayerCraftView>();
         GameObject root = ship.gameObject, imageParent = Go("ImageParent", root, 0, 0, 0);
-        Anim(imageParent, "sinking", 3);
+        AnimationClip sinking = Anim(imageParent, "sinking", 3).clip;
+        imageParent.AddComponent<AnimationEventRelay>();
+        string[] steps = { "HideUI", "HideTurrets", "TurnOffParticles", "HideShadows", "HideAttachments", "DoKill" };
+        for (int i = 0; i < steps.Length; i++)
+        {
+            sinking.AddEvent(new AnimationEvent { time = i * 0.6f, functionName = "Relay", stringParameter = steps[i] });
+        }
         GameObject image = Quad("Image", imageParent, 0, 0, 0);
         image.AddComponent<SetRenderQueue>();
         image.AddComponent<MeshFilter>();
@@ -433,16 +469,18 @@ public static class Scenes
         shadow.AddComponent<SetRenderQueue>();
         shadow.AddComponent<MeshFilter>();
         Quad("Turret1Image", image, 0, 0, -1);
-        foreach (string child in new[] { "DamageSmoke1", "DamageSmoke2", "DamageSmoke3", "Electricity" })
+        foreach (string child in new[] { "DamageSmoke1", "DamageSmoke2", "DamageSmoke3" })
         {
             Go(child, root, 0, 0, -2);
         }
+        Text("Electricity", root, 0, 30, -2, "(electricity)");
         Button<Turret>("Turret1", root, 45, 0, -30, 60, 40);
-        ship.selected1 = Quad("Selected1", root, 45, 0, -1);
+        ship.selected1 = Selected("Selected1", root, 45);
         if (twoWeapons)
         {
             Button<Turret>("Turret2", root, -45, 0, -30, 60, 40);
-            ship.selected2 = Quad("Selected2", root, -45, 0, -1);
+            Quad("Turret2Image", image, 0, 0, -1);
+            ship.selected2 = Selected("Selected2", root, -45);
         }
         ship.selected1Size = ship.selected2Size = Vector3.one;
         ship.SelectionMaterials = Mats(7, "Selection");
@@ -481,13 +519,17 @@ public static class Scenes
         foreach (string name in new[] { "Music", "MusicLoop" })
         {
             GameObject music = Go(name, null, 0, 0, 0);
-            audio.Music.Add(music.AddComponent<AudioSource>());
+            AudioSource source = music.AddComponent<AudioSource>();
+            source.loop = name == "MusicLoop";
+            audio.Music.Add(source);
             Anim(music, "FadeOutMusicLong", 3);
             world.GetType().GetField(name).SetValue(world, music);
             List<AudioClip> list = name == "Music" ? world.MusicIntros : world.MusicLoops;
             list.Add(Clip(name + "Patrol"));
             list.Add(Clip(name + "Mission"));
         }
+        world.CameraShaker = Go("CameraShaker", null, 0, 0, 0);
+        Anim(world.CameraShaker, "Shake", 0.5f);
         Go("CIWS", null, 0, 0, 0).AddComponent<ParticleEmitter>().emit = false;
         Go("50Cal", null, 0, 0, 0).AddComponent<ParticleEmitter>().emit = false;
 
@@ -500,7 +542,7 @@ public static class Scenes
         world.DefenceGunTargetPointer = Mat("DefenceGunPointer");
         foreach (string name in new[] { "DamageCone", "DamageCone2" })
         {
-            DamageCone cone = Go(name, null, 0, 0, -300).AddComponent<DamageCone>();
+            DamageCone cone = Go(name, null, 0, 2000, -300).AddComponent<DamageCone>();
             cone.image = Quad(name + "Image", cone.gameObject, 0.5f, 0, 0);
             world.GetType().GetField(name).SetValue(world, cone);
         }
@@ -520,7 +562,10 @@ public static class Scenes
             star.FullStar = Mat("FullStar");
             world.Stars.Add(star);
             world.StarsEmpty.Add(Quad("StarEmpty" + (i + 1), null, -60 + 60 * i, -250, -599, false));
-            world.StarsGrow.Add(Quad("StarGrow" + (i + 1), null, -60 + 60 * i, -250, -601, false));
+            GameObject grow = Quad("StarGrow" + (i + 1), null, -60 + 60 * i, -250, -601, false);
+            grow.AddComponent<StarGrow>();
+            Anim(grow, "StarGrow", 0.5f).clip.AddEvent(new AnimationEvent { time = 0.5f, functionName = "HideStar" });
+            world.StarsGrow.Add(grow);
         }
         Button<PauseButton>("PauseButton", null, 420, 280, -600);
         world.continueButton = Hidden(Button<PauseButton>("Continue", null, 0, 40, -600, 180, 60).gameObject);
@@ -549,6 +594,7 @@ public static class Scenes
         world.PlayerCraftMaterials = Mats(5, "Craft");
         world.PlayerCraftShadowMaterials = Mats(5, "CraftShadow");
         world.PlayerCraftTurret1Materials = Mats(5, "Turret");
+        world.PlayerCraftTurret2Materials = Mats(5, "Turret2");
 
         // Pooled objects and prefabs.
         PooledObjects pools = Go("Pools", null, 0, 0, 0).AddComponent<PooledObjects>();
@@ -563,8 +609,9 @@ public static class Scenes
             line.AddComponent<AimLine>();
             world.GetType().GetField(name).SetValue(world, Pool<AimLine>(pools, line, 10));
         }
-        GameObject pointer = Quad("TargetPointer", null, 0, 0, -300);
+        GameObject pointer = Text("TargetPointer", null, 0, 0, -300, "(target)").gameObject;
         pointer.AddComponent<TargetPointer>();
+        Anim(pointer, "Remove", 0.2f).clip.AddEvent(new AnimationEvent { time = 0.2f, functionName = "Kill" });
         pointer.AddComponent<SetRenderQueue>();
         world.TargetPointerPrefab = Pool<TargetPointer>(pools, pointer, 5);
         world.DamageAreaPrefab = Pool<DamageArea>(pools, Quad("DamageArea", null, 0, 0, -5).AddComponent<DamageArea>().gameObject, 10);
@@ -573,7 +620,7 @@ public static class Scenes
         explosion.LifeTime = 1;
         Pool<SetEmitterVelocity>(pools, explosion.gameObject, 30);
 
-        GameObject finger = Quad("FingerHelper", null, 0, 0, -300);
+        GameObject finger = Text("FingerHelper", null, 0, 0, -300, "(finger)").gameObject;
         finger.AddComponent<HelpPointer>();
         EngineLoop.MakePrefab(finger);
         world.EnemyCraftPrefab = View<EnemyCraftView>("Enemy", explosion, finger);
@@ -583,10 +630,10 @@ public static class Scenes
         world.PlayerProjectileAircraftPrefab = View<PlayerProjectileAircraftView>("Jet", explosion, null);
         world.PlayerProjectileHelicopterPrefab = View<PlayerProjectileAircraftView>("Helicopter", explosion, null);
 
-        GameObject smoke = Go("DamageSmoke", null, 0, 0, -2);
+        GameObject smoke = Text("DamageSmoke", null, 0, 0, -2, "(smoke)").gameObject;
         smoke.AddComponent<ParticleEmitter>();
         ShipTutorial tutorial = Go("ShipTutorial", null, 0, 0, -50).AddComponent<ShipTutorial>();
-        Quad("NormalChild", tutorial.gameObject, 0, 0, 0, false);
+        Text("NormalChild", tutorial.gameObject, 0, 0, 0, "(weapon hint)", false);
         tutorial.NormalMaterials = Mats(5, "ShipTutorial");
         GameObject escort = Go("EscortPointer", null, 0, 0, -2);
         Quad("Pointer", escort, 0, 60, 0, false);
@@ -610,12 +657,12 @@ public static class Scenes
         }
 
         SecondaryShipTutorial secondary = Go("SecondaryShipTutorial", null, 0, 0, -50).AddComponent<SecondaryShipTutorial>();
-        Quad("Hint", secondary.gameObject, 0, 60, 0).AddComponent<SetRenderQueue>();
+        Text("Hint", secondary.gameObject, 0, 60, 0, "(second ship hint)").gameObject.AddComponent<SetRenderQueue>();
         secondary.SecondaryMaterial = Mat("Secondary");
         secondary.SecondaryShootMaterial = Mat("SecondaryShoot");
         world.SecondaryTutorialPrefab = Prefab<SecondaryShipTutorial>(secondary.gameObject);
         SingleShipTutorial single = Go("SingleShipTutorial", null, 0, 0, -50).AddComponent<SingleShipTutorial>();
-        Quad("Hint", single.gameObject, 0, 60, 0);
+        Text("Hint", single.gameObject, 0, 60, 0, "(hint)");
         single.MultipleLaunchesMaterial = Mat("MultipleLaunches");
         single.ReloadMaterial = Mat("Reload");
         world.SingleShipTutorialPrefab = Prefab<SingleShipTutorial>(single.gameObject);

@@ -15,16 +15,20 @@ public class AimInfo
 	public TargetPointer TargetPointer;
 
 	/// <summary>
-	/// Gives the lines and the pointer back to their pools.
+	/// Gives the lines back to their pools; the pointer plays its removal, which gives it back.
 	/// </summary>
 	public void Finished()
 	{
-		foreach (var pooledObject in new PoolObject[] { AimLine, AimLine2, AimLineLeft, AimLineRight, TargetPointer })
+		foreach (var pooledObject in new PoolObject[] { AimLine, AimLine2, AimLineLeft, AimLineRight })
 		{
 			if (pooledObject != null)
 			{
 				pooledObject.Destroy();
 			}
+		}
+		if (TargetPointer != null)
+		{
+			TargetPointer.Remove();
 		}
 	}
 }

@@ -286,6 +286,8 @@ public partial class GameWorldView : MonoBehaviour
         var index = GetMusicIndexFromLevel();
         Music.audio.clip = MusicIntros[index];
         MusicLoop.audio.clip = MusicLoops[index];
+        Music.audio.Play();
+        MusicLoop.audio.Play((ulong)(Music.audio.clip.length * 44100));
     }
 
     private int GetMusicIndexFromLevel()

@@ -190,6 +190,13 @@ namespace UnityEngine
             start = EngineLoop.now;
         }
 
+        // The 3.x delayed start: delay in samples at 44100 Hz.
+        public void Play(ulong delay)
+        {
+            Play();
+            start += delay / 44100.0;
+        }
+
         public void Stop()
         {
             playing = false;
