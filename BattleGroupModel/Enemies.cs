@@ -94,7 +94,7 @@ namespace BattleGroupModel
             var target = world.NearestPlayerCraft(Position);
             if (GameObjectType == GameObjectType.Land)
             {
-                Position = Position - world.WorldObjects.WorldMovement * deltaTime;
+                Position = Position - world.Objects.WorldMovement * deltaTime;
             }
             else if (target != null)
             {
@@ -113,7 +113,7 @@ namespace BattleGroupModel
             // An enemy that has drifted far off the field is gone without a score.
             if (Math.Abs(Position.X) > 800 || Math.Abs(Position.Y) > 600)
             {
-                world.RemoveEnemy(this);
+                world.Objects.Remove(this);
             }
         }
     }
@@ -139,14 +139,14 @@ namespace BattleGroupModel
             }
             if (target == null)
             {
-                world.RemoveEnemy(this);
+                world.Objects.Remove(this);
                 return;
             }
             MoveTowards(target.Position, Data.Speed * deltaTime);
             if (Vector2.Distance(target.Position, Position) <= target.Radius)
             {
                 target.Damage(Data.Damage, Position, GameObjectType == GameObjectType.Missile, Data.IsEMP);
-                world.RemoveEnemy(this);
+                world.Objects.Remove(this);
             }
         }
     }
@@ -185,14 +185,14 @@ namespace BattleGroupModel
                 return;
             }
             Exploded = true;
-            foreach (var enemy in world.Enemies.ToArray())
+            foreach (var enemy in world.Objects.Enemies.ToArray())
             {
                 if (WeaponData.CanTarget(enemy.GameObjectType) && Vector2.Distance(enemy.Position, Position) <= damageRadius + enemy.Data.Radius)
                 {
                     world.DamageEnemy(enemy, damage, Position);
                 }
             }
-            world.RemoveProjectile(this);
+            world.Objects.Remove(this);
         }
     }
 }

@@ -15,8 +15,7 @@ namespace BattleGroupModel
 
     public enum PlayerCraftCountry
     {
-        Australia,
-        UnitedStates
+        Australia
     }
 
     /// <summary>

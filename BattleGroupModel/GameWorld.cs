@@ -10,7 +10,7 @@ namespace BattleGroupModel
     /// </summary>
     public class GameWorld
     {
-        private readonly WorldObjects worldObjects = new WorldObjects();
+        internal readonly WorldObjects Objects = new WorldObjects();
         private readonly List<Action<StationaryObjectSpawn, Vector2>> stationaryObjectListeners = new List<Action<StationaryObjectSpawn, Vector2>>();
         private readonly List<Action<List<ConversationSection>, bool>> conversationListeners = new List<Action<List<ConversationSection>, bool>>();
         private readonly List<Action> gameOverListeners = new List<Action>();
@@ -39,7 +39,7 @@ namespace BattleGroupModel
 
         public IWorldObjects WorldObjects
         {
-            get { return worldObjects; }
+            get { return Objects; }
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace BattleGroupModel
         {
             if (spawn.Data != null)
             {
-                worldObjects.Add(new PlayerCraft(this, spawn, position, weapons));
+                Objects.Add(new PlayerCraft(this, spawn, position, weapons));
             }
         }
 
@@ -126,9 +126,9 @@ namespace BattleGroupModel
             if (!started)
             {
                 started = true;
-                if (worldObjects.PlayerCrafts.Any(x => x.IsNPC()))
+                if (Objects.PlayerCrafts.Any(x => x.IsNPC()))
                 {
-                    worldObjects.PlayAudio(PlayAudioType.Protect);
+                    Objects.PlayAudio(PlayAudioType.Protect);
                 }
                 StartPhase(0);
             }
@@ -140,9 +140,9 @@ namespace BattleGroupModel
             WorldTime += deltaTime;
             phaseTime += deltaTime;
             UpdateWorldMovement();
-            displacement = displacement + worldObjects.WorldMovement * deltaTime;
+            displacement = displacement + Objects.WorldMovement * deltaTime;
 
-            foreach (var craft in worldObjects.PlayerCrafts.ToList())
+            foreach (var craft in Objects.PlayerCrafts.ToList())
             {
                 craft.Update(deltaTime);
             }
@@ -150,19 +150,19 @@ namespace BattleGroupModel
             {
                 SpawnDueEnemies();
             }
-            foreach (var enemy in worldObjects.Enemies.ToList())
+            foreach (var enemy in Objects.Enemies.ToList())
             {
                 if (!enemy.Removed)
                 {
                     enemy.Update(deltaTime);
                 }
             }
-            foreach (var projectile in worldObjects.PlayerProjectiles.ToList())
+            foreach (var projectile in Objects.PlayerProjectiles.ToList())
             {
                 projectile.Update(deltaTime);
             }
 
-            if (!IsGameOver && pendingSpawns.Count == 0 && !worldObjects.Enemies.Any())
+            if (!IsGameOver && pendingSpawns.Count == 0 && !Objects.Enemies.Any())
             {
                 if (Phase + 1 < enemySpawns.Phases.Count)
                 {
@@ -180,9 +180,9 @@ namespace BattleGroupModel
         /// </summary>
         public void DEBUG_SetupCurrentPhase(int phase)
         {
-            foreach (var enemy in worldObjects.Enemies.ToList())
+            foreach (var enemy in Objects.Enemies.ToList())
             {
-                worldObjects.Remove(enemy);
+                Objects.Remove(enemy);
             }
             StartPhase(phase);
         }
@@ -206,12 +206,12 @@ namespace BattleGroupModel
 
         public IPlayerCraft GetPrimaryShip()
         {
-            return worldObjects.PlayerCrafts.FirstOrDefault(x => x.PlayerCraftPosition == PlayerCraftPosition.TheMan);
+            return Objects.PlayerCrafts.FirstOrDefault(x => x.PlayerCraftPosition == PlayerCraftPosition.TheMan);
         }
 
         public IPlayerCraft GetSecondaryShip()
         {
-            return worldObjects.PlayerCrafts.FirstOrDefault(x => x.PlayerCraftPosition == PlayerCraftPosition.WingMan);
+            return Objects.PlayerCrafts.FirstOrDefault(x => x.PlayerCraftPosition == PlayerCraftPosition.WingMan);
         }
 
         private void StartPhase(int phase)
@@ -223,15 +223,15 @@ namespace BattleGroupModel
 
             if (count >= 2 && phase == count - 1)
             {
-                worldObjects.PlayAudio(PlayAudioType.FinalEnemies);
+                Objects.PlayAudio(PlayAudioType.FinalEnemies);
             }
             else if (phase > 0 && phase == count / 2)
             {
-                worldObjects.PlayAudio(PlayAudioType.FiftyPercentComplete);
+                Objects.PlayAudio(PlayAudioType.FiftyPercentComplete);
             }
             else if (phase == 0)
             {
-                worldObjects.PlayAudio(PlayAudioType.EnemiesDetected1);
+                Objects.PlayAudio(PlayAudioType.EnemiesDetected1);
             }
 
             foreach (var spawn in stationaryObjects.Where(x => x.Phase == phase))
@@ -252,11 +252,11 @@ namespace BattleGroupModel
                 var data = GetEnemyData(spawn.Name);
                 if (data.GameObjectType == GameObjectType.Missile || data.GameObjectType == GameObjectType.Torpedo)
                 {
-                    worldObjects.Add(new EnemyMissile(this, data, spawn.Position, spawn.ShowAimpointHelperTime, NearestPlayerCraft(spawn.Position)));
+                    Objects.Add(new EnemyMissile(this, data, spawn.Position, spawn.ShowAimpointHelperTime, NearestPlayerCraft(spawn.Position)));
                 }
                 else
                 {
-                    worldObjects.Add(new EnemyCraft(this, data, spawn.Position, spawn.ShowAimpointHelperTime));
+                    Objects.Add(new EnemyCraft(this, data, spawn.Position, spawn.ShowAimpointHelperTime));
                 }
             }
         }
@@ -264,7 +264,7 @@ namespace BattleGroupModel
         private void UpdateWorldMovement()
         {
             var current = mapMovement.Where(x => x.Time <= WorldTime).OrderBy(x => x.Time).LastOrDefault();
-            worldObjects.WorldMovement = current == null ? new Vector2() : current.Velocity;
+            Objects.WorldMovement = current == null ? new Vector2() : current.Velocity;
         }
 
         private EnemyCraftData GetEnemyData(string name)
@@ -286,7 +286,7 @@ namespace BattleGroupModel
             playerLost = lost;
             if (!lost)
             {
-                worldObjects.PlayAudio(PlayAudioType.RTB);
+                Objects.PlayAudio(PlayAudioType.RTB);
             }
             Listeners.Raise(gameOverListeners);
         }
@@ -298,37 +298,12 @@ namespace BattleGroupModel
 
         internal PlayerCraft NearestPlayerCraft(Vector2 position)
         {
-            return worldObjects.PlayerCrafts.OrderBy(x => Vector2.Distance(x.Position, position)).FirstOrDefault();
-        }
-
-        internal IEnumerable<Enemy> Enemies
-        {
-            get { return worldObjects.Enemies; }
+            return Objects.PlayerCrafts.OrderBy(x => Vector2.Distance(x.Position, position)).FirstOrDefault();
         }
 
         internal void LaunchMissile(EnemyCraft launcher, PlayerCraft target)
         {
-            worldObjects.Add(new EnemyMissile(this, GetEnemyData(launcher.Data.WeaponName), launcher.Position, 0, target));
-        }
-
-        internal void AddProjectile(PlayerProjectile projectile)
-        {
-            worldObjects.Add(projectile);
-        }
-
-        internal void RemoveProjectile(PlayerProjectile projectile)
-        {
-            worldObjects.Remove(projectile);
-        }
-
-        internal void RemoveEnemy(Enemy enemy)
-        {
-            worldObjects.Remove(enemy);
-        }
-
-        internal void PowerupActivated(bool activated, PlayerWeapon weapon, SpecialAbility ability)
-        {
-            worldObjects.PowerupActivated(activated, weapon, ability);
+            Objects.Add(new EnemyMissile(this, GetEnemyData(launcher.Data.WeaponName), launcher.Position, 0, target));
         }
 
         /// <summary>
@@ -340,7 +315,7 @@ namespace BattleGroupModel
             {
                 return;
             }
-            worldObjects.Remove(enemy);
+            Objects.Remove(enemy);
             Scores.Points += enemy.Data.Points;
             if (enemy is EnemyCraft)
             {
@@ -349,18 +324,12 @@ namespace BattleGroupModel
             GameplayStats.AddKill(enemy.GameObjectType);
         }
 
-        internal void PlayerCraftDamaged(int amount)
-        {
-            Scores.PlayerCraftDamagedReceived += amount;
-            GameplayStats.DamageReceived += amount;
-        }
-
         /// <summary>
         /// A sunk ship leaves the world; the flagship's loss ends the game.
         /// </summary>
         internal void PlayerCraftSunk(PlayerCraft craft)
         {
-            worldObjects.Remove(craft);
+            Objects.Remove(craft);
             if (craft.PlayerCraftPosition == PlayerCraftPosition.TheMan)
             {
                 EndGame(true);

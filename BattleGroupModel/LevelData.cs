@@ -195,15 +195,7 @@ namespace BattleGroupModel
 
         public PlayerCraftSpawn GetSpawn(PlayerCraftPosition position)
         {
-            if (position == PlayerCraftPosition.TheMan)
-            {
-                return PlayerPosition1;
-            }
-            if (position == PlayerCraftPosition.WingMan)
-            {
-                return PlayerPosition2;
-            }
-            return Escorts.FirstOrDefault();
+            return position == PlayerCraftPosition.TheMan ? PlayerPosition1 : position == PlayerCraftPosition.WingMan ? PlayerPosition2 : Escorts.FirstOrDefault();
         }
     }
 

@@ -143,7 +143,7 @@ namespace BattleGroupModel
                     cycle.Time -= length;
                     cycle.Active = !cycle.Active;
                     cycle.Weapon.SetAbility(cycle.Ability, cycle.Active);
-                    world.PowerupActivated(cycle.Active, cycle.Weapon, cycle.Ability);
+                    world.Objects.PowerupActivated(cycle.Active, cycle.Weapon, cycle.Ability);
                 }
             }
             if (IsActive(SpecialAbility.DamageControl))
@@ -171,7 +171,7 @@ namespace BattleGroupModel
         /// </summary>
         internal void Damage(int amount, Vector2 origin, bool fromMissile, bool emp)
         {
-            if (world.IsGameOver || HitPoints <= 0 || IsActive(SpecialAbility.NoDamage) || fromMissile && IsActive(SpecialAbility.ECM))
+            if (world.IsGameOver || IsActive(SpecialAbility.NoDamage) || fromMissile && IsActive(SpecialAbility.ECM))
             {
                 return;
             }
@@ -186,7 +186,8 @@ namespace BattleGroupModel
             }
             amount = Math.Min(amount, HitPoints);
             HitPoints -= amount;
-            world.PlayerCraftDamaged(amount);
+            GameWorld.Scores.PlayerCraftDamagedReceived += amount;
+            GameWorld.GameplayStats.DamageReceived += amount;
             RaiseDamaged(amount, origin);
             if (HitPoints == 0)
             {

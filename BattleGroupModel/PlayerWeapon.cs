@@ -150,10 +150,7 @@ namespace BattleGroupModel
             NumRounds--;
             firingTime = WeaponData.FiringTime;
             Forward = direction.Normalized();
-            if (TotalDeviation != null)
-            {
-                direction = direction.Rotate(world.RandomRange(-WeaponData.Deviation, WeaponData.Deviation));
-            }
+            direction = direction.Rotate(world.RandomRange(-WeaponData.Deviation, WeaponData.Deviation));
             var projectile = new PlayerProjectile(world, this, Position + direction);
             if (WeaponData.IsJet() || WeaponData.IsHelicopter())
             {
@@ -163,7 +160,7 @@ namespace BattleGroupModel
             {
                 GameWorld.GameplayStats.MissilesFired++;
             }
-            world.AddProjectile(projectile);
+            world.Objects.Add(projectile);
             return result;
         }
 
@@ -253,7 +250,7 @@ namespace BattleGroupModel
             }
             if (WeaponData.IsDefenceGun() && !IsFiring && NumRounds > 0 && !parent.Disabled && !playerMoving)
             {
-                var target = world.Enemies.Where(InCone).OrderBy(x => Vector2.Distance(x.Position, Position)).FirstOrDefault();
+                var target = world.Objects.Enemies.Where(InCone).OrderBy(x => Vector2.Distance(x.Position, Position)).FirstOrDefault();
                 if (target != null)
                 {
                     NumRounds--;
@@ -270,7 +267,7 @@ namespace BattleGroupModel
         private void EndBurst()
         {
             burstFiring = false;
-            var hit = world.Enemies.Where(InCone).ToList();
+            var hit = world.Objects.Enemies.Where(InCone).ToList();
             foreach (var enemy in hit)
             {
                 world.DamageEnemy(enemy, Damage, Position);

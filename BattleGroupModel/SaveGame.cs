@@ -10,7 +10,6 @@ namespace BattleGroupModel
     /// </summary>
     public class SaveGame
     {
-        public string Name;
         public int NumStars;
         public GameplayStats Stats;
         public List<ProgressionLevel> Levels;
@@ -24,7 +23,6 @@ namespace BattleGroupModel
         public void CreateNewSaveGame(string name, List<PlayerCraftData> playerCraftData, GameplayConstants gameplayConstants, List<MedalData> medals)
         {
             SetData(playerCraftData, gameplayConstants, medals);
-            Name = name;
             NumStars = 0;
             Stats = new GameplayStats();
             Levels = new List<ProgressionLevel> { new ProgressionLevel { Name = "Level1", Unlocked = true } };

@@ -54,7 +54,7 @@ public class Session
 
     public bool Ended { get; private set; }
 
-    public Session(string prefsPath, int seed, string scene = "Intro")
+    public Session(string prefsPath, int seed, string scene)
     {
         EngineLoop.Reset(prefsPath, seed);
         Scenes.Register();
@@ -62,12 +62,11 @@ public class Session
     }
 
     /// <summary>
-    /// Runs the lines (each may hold several, split at line breaks) in turn; false once the
-    /// session has ended.
+    /// Runs the lines in turn; false once the session has ended.
     /// </summary>
     public bool Run(params string[] lines)
     {
-        foreach (string line in lines.SelectMany(l => l.Split('\n')))
+        foreach (string line in lines)
         {
             if (Ended)
             {
@@ -94,8 +93,8 @@ public class Session
                 }
                 break;
             case "press":
-                bool right = arg.EndsWith(" right") || arg == "right";
-                if (MoveTo(right ? arg.Substring(0, arg.Length - 5).Trim() : arg))
+                bool right = arg.EndsWith(" right");
+                if (MoveTo(right ? arg.Substring(0, arg.Length - 6) : arg))
                 {
                     Press(right ? 1 : 0);
                 }
@@ -248,8 +247,7 @@ public class Session
         }
         foreach (TextMesh text in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)).Cast<TextMesh>())
         {
-            Renderer r = text.renderer;
-            if ((r == null || r.enabled) && text.text != "" && OnScreen(camera.WorldToScreenPoint(text.transform.position)))
+            if (text.renderer.enabled && text.text != "" && OnScreen(camera.WorldToScreenPoint(text.transform.position)))
             {
                 Console.WriteLine(text.text.Replace("\r", "").Replace("\n", " | "));
             }

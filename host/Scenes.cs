@@ -127,8 +127,6 @@ public static class Scenes
 
     static void Splash()
     {
-        Common(false);
-        MainCamera(-500);
         Go("Splash", null, 0, 0, 0).AddComponent<global::Splash>();
     }
 
@@ -270,7 +268,7 @@ public static class Scenes
         GameObject buyNowHelp = Hidden(Text("BuyNowHelp", null, 150, 240, -60, "Buy the full game to play on").gameObject);
         Nav("About", -380, -250, 0, 5, MainMenuClip.AboutEnter);
         Nav("CreditsBack", W - 380, H - 250, 5, 0, MainMenuClip.GenericExit);
-        Text("Credits", Go("CreditsWindow", null, W, H, 0), 0, -200, -1, "Credits").gameObject.AddComponent<CreditsMovement>();
+        Text("Credits", null, W, H - 200, -1, "Credits").gameObject.AddComponent<CreditsMovement>();
         Button<GoToURL>("Manual", null, W + 380, H - 250, 0).URL = "http://example.com/manual";
         Button<GoToURL>("NoLink", null, W + 240, H - 250, 0);
         for (int i = 0; i < 3; i++)
@@ -312,7 +310,7 @@ public static class Scenes
         GameObject keyPanel = Go("CDKeyScreen", null, 0, 5 * H, 0);
         CDKeyScreen keyScreen = keyPanel.AddComponent<CDKeyScreen>();
         keyScreen.KeyChecker = checker;
-        keyScreen.showPosition = keyScreen.showMapPosition = Go("CDKeyPosition", cam, 0, 0, 300).transform;
+        keyScreen.showMapPosition = Go("CDKeyPosition", cam, 0, 0, 300).transform;
         keyScreen.textBoxLocation = Go("CDKeyTextBox", keyPanel, -140, 40, -1).transform;
         keyScreen.KeyValidText = Text("KeyValidText", keyPanel, 0, -50, -1, "");
         Text("CDKeyTitle", keyPanel, 0, 150, -1, "Enter your CD key");
@@ -422,10 +420,6 @@ public static class Scenes
             help.enemyCraft = view as EnemyCraftView;
             help.enemyMissile = view as EnemyMissileView;
         }
-        if (view is PlayerProjectileAircraftView)
-        {
-            Quad("Shadow", view.gameObject, 0, 0, 10).AddComponent<Shadow>();
-        }
         return Prefab<T>(view.gameObject);
     }
 
@@ -464,10 +458,7 @@ public static class Scenes
         }
         GameObject image = Quad("Image", imageParent, 0, 0, 0);
         image.AddComponent<SetRenderQueue>();
-        image.AddComponent<MeshFilter>();
-        GameObject shadow = Quad("Shadow", image, 0, 0, 5);
-        shadow.AddComponent<SetRenderQueue>();
-        shadow.AddComponent<MeshFilter>();
+        Quad("Shadow", image, 0, 0, 5).AddComponent<SetRenderQueue>();
         Quad("Turret1Image", image, 0, 0, -1);
         foreach (string child in new[] { "DamageSmoke1", "DamageSmoke2", "DamageSmoke3" })
         {
@@ -558,7 +549,6 @@ public static class Scenes
         {
             Star star = Text("Star" + (i + 1), null, -60 + 60 * i, -250, -600, "*", false).gameObject.AddComponent<Star>();
             star.gameObject.AddComponent<SetRenderQueue>();
-            star.EmptyStar = Mat("EmptyStar");
             star.FullStar = Mat("FullStar");
             world.Stars.Add(star);
             world.StarsEmpty.Add(Quad("StarEmpty" + (i + 1), null, -60 + 60 * i, -250, -599, false));
@@ -657,7 +647,7 @@ public static class Scenes
         }
 
         SecondaryShipTutorial secondary = Go("SecondaryShipTutorial", null, 0, 0, -50).AddComponent<SecondaryShipTutorial>();
-        Text("Hint", secondary.gameObject, 0, 60, 0, "(second ship hint)").gameObject.AddComponent<SetRenderQueue>();
+        Text("Hint", secondary.gameObject, 0, 60, 0, "(second ship hint)");
         secondary.SecondaryMaterial = Mat("Secondary");
         secondary.SecondaryShootMaterial = Mat("SecondaryShoot");
         world.SecondaryTutorialPrefab = Prefab<SecondaryShipTutorial>(secondary.gameObject);

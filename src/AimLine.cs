@@ -1,14 +1,6 @@
-using UnityEngine;
-
 /// <summary>
-/// A pooled aim line (a LineRenderer). It is hidden when taken from the pool, until the aim first
-/// draws it.
+/// A pooled aim line (a LineRenderer).
 /// </summary>
 public class AimLine : PoolObject
 {
-	public override void Init()
-	{
-		base.Init();
-		renderer.enabled = false;
-	}
 }

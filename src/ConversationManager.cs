@@ -9,79 +9,55 @@ using UnityEngine;
 /// </summary>
 public class ConversationManager : MonoBehaviour
 {
-	public GameObject ConversationWindow;
-	public TextMesh NameText;
-	public TextMesh ConversationText;
+    public GameObject ConversationWindow;
+    public TextMesh NameText;
+    public TextMesh ConversationText;
 
-	public bool shown;
+    public bool shown;
 
-	private GameWorldView gameWorld;
-	private List<ConversationSection> sections;
-	private int currentSection;
-	private bool patrol;
-	private AudioSource currentAudio;
+    private GameWorldView gameWorld;
+    private List<ConversationSection> sections;
+    private int currentSection;
+    private bool patrol;
+    private AudioSource currentAudio;
 
-	void Awake()
-	{
-		gameWorld = GetComponent<GameWorldView>();
-	}
+    void Awake()
+    {
+        gameWorld = GetComponent<GameWorldView>();
+    }
 
-	/// <summary>
-	/// A conversation that comes while another is shown is queued after it.
-	/// </summary>
-	public void ConversationEvent(List<ConversationSection> conversation, bool patrol)
-	{
-		if (shown)
-		{
-			sections.AddRange(conversation);
-			return;
-		}
+    public void ConversationEvent(List<ConversationSection> conversation, bool patrol)
+    {
+        sections = conversation;
+        this.patrol = patrol;
+        currentSection = -1;
+        shown = true;
+        ConversationWindow.SetActiveRecursively(true);
+        gameWorld.Pause();
+        Clicked();
+    }
 
-		sections = new List<ConversationSection>(conversation);
-		this.patrol = patrol;
-		currentSection = -1;
-		shown = true;
-		ConversationWindow.SetActiveRecursively(true);
-		gameWorld.Pause();
-		Clicked();
-	}
+    public void Clicked()
+    {
+        if (currentAudio != null)
+        {
+            currentAudio.Stop();
+        }
 
-	public void Clicked()
-	{
-		if (!shown)
-		{
-			return;
-		}
+        currentSection++;
+        if (currentSection < sections.Count)
+        {
+            var section = sections[currentSection];
+            NameText.text = section.Name;
+            ConversationText.text = section.Text.Replace("~~", "\n");
+            currentAudio = patrol ? AudioHelper.PlayPatrolVODialogue(section.Audio) : AudioHelper.PlayVODialogue(section.Audio);
+            return;
+        }
 
-		if (currentAudio != null)
-		{
-			currentAudio.Stop();
-		}
-
-		currentSection++;
-		if (currentSection < sections.Count)
-		{
-			ShowSection(sections[currentSection]);
-			return;
-		}
-
-		// shown is cleared first: unpausing at game over opens the end screen, which only opens
-		// while no conversation is shown.
-		shown = false;
-		ConversationWindow.SetActiveRecursively(false);
-		gameWorld.UnPause();
-	}
-
-	private void ShowSection(ConversationSection section)
-	{
-		NameText.text = section.Name;
-		ConversationText.text = section.Text.Replace("~~", "\n");
-
-		currentAudio = null;
-		if (string.IsNullOrEmpty(section.Audio))
-		{
-			return;
-		}
-		currentAudio = patrol ? AudioHelper.PlayPatrolVODialogue(section.Audio) : AudioHelper.PlayVODialogue(section.Audio);
-	}
+        // shown is cleared first: unpausing at game over opens the end screen, which only opens
+        // while no conversation is shown.
+        shown = false;
+        ConversationWindow.SetActiveRecursively(false);
+        gameWorld.UnPause();
+    }
 }

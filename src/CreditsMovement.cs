@@ -5,32 +5,32 @@ using UnityEngine;
 /// </summary>
 public class CreditsMovement : MonoBehaviour
 {
-	public float Speed = 40;
+    public float Speed = 40;
 
-	private Vector3 startPosition;
-	private bool moving;
+    private Vector3 startPosition;
+    private bool moving;
 
-	void Awake()
-	{
-		startPosition = transform.localPosition;
-	}
+    void Awake()
+    {
+        startPosition = transform.localPosition;
+    }
 
-	void Update()
-	{
-		if (moving)
-		{
-			transform.localPosition += Vector3.up * Speed * Time.deltaTime;
-		}
-	}
+    void Update()
+    {
+        if (moving)
+        {
+            transform.localPosition += Vector3.up * Speed * Time.deltaTime;
+        }
+    }
 
-	public void Begin()
-	{
-		moving = true;
-	}
+    public void Begin()
+    {
+        moving = true;
+    }
 
-	public void End()
-	{
-		moving = false;
-		transform.localPosition = startPosition;
-	}
+    public void End()
+    {
+        moving = false;
+        transform.localPosition = startPosition;
+    }
 }

@@ -7,17 +7,17 @@ using UnityEngine;
 /// </summary>
 public class DamageArea : PoolObject
 {
-	public float ShowTime = 0.5f;
+    public float ShowTime = 0.5f;
 
-	public void Init(float size, FireAtPositionResult result)
-	{
-		transform.localScale = new Vector3(size, size, 1);
-		StartCoroutine(ReturnToPool());
-	}
+    public void Init(float size, FireAtPositionResult result)
+    {
+        transform.localScale = new Vector3(size, size, 1);
+        StartCoroutine(ReturnToPool());
+    }
 
-	private IEnumerator ReturnToPool()
-	{
-		yield return new WaitForSeconds(ShowTime);
-		Destroy();
-	}
+    private IEnumerator ReturnToPool()
+    {
+        yield return new WaitForSeconds(ShowTime);
+        Destroy();
+    }
 }

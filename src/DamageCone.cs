@@ -6,6 +6,6 @@ using UnityEngine;
 /// </summary>
 public class DamageCone : MonoBehaviour
 {
-	public GameObject image;
-	public IPlayerWeapon Weapon;
+    public GameObject image;
+    public IPlayerWeapon Weapon;
 }

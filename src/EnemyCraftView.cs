@@ -1,5 +1,4 @@
 using BattleGroupModel;
-using UnityEngine;
 
 /// <summary>
 /// The view of an enemy craft, turned along its heading. An aircraft is announced by the jet sound
@@ -7,33 +6,33 @@ using UnityEngine;
 /// </summary>
 public class EnemyCraftView : GameObjectView<IEnemyCraft>
 {
-	public override RenderLayer RenderLayer
-	{
-		get { return Model.GameObjectType == GameObjectType.Air ? RenderLayer.EnemyAircraft : RenderLayer.EnemyShips; }
-	}
+    public override RenderLayer RenderLayer
+    {
+        get { return Model.GameObjectType == GameObjectType.Air ? RenderLayer.EnemyAircraft : RenderLayer.EnemyShips; }
+    }
 
-	public override void Init()
-	{
-		base.Init();
-		if (Model.GameObjectType == GameObjectType.Air)
-		{
-			AudioHelper.PlayJetAppears(gameObject);
-		}
-	}
+    public override void Init()
+    {
+        base.Init();
+        if (Model.GameObjectType == GameObjectType.Air)
+        {
+            AudioHelper.PlayJetAppears(gameObject);
+        }
+    }
 
-	internal override void UpdateFromModel()
-	{
-		base.UpdateFromModel();
-		transform.right = Model.Forward.ToVector3();
-	}
+    internal override void UpdateFromModel()
+    {
+        base.UpdateFromModel();
+        transform.right = Model.Forward.ToVector3();
+    }
 
-	public override void Kill()
-	{
-		if (Model.GameObjectType == GameObjectType.Air)
-		{
-			AudioHelper.PlayJetBreakup(transform.position);
-		}
-		SpawnExplosion(HitType.Explosion, transform.position, true);
-		base.Kill();
-	}
+    public override void Kill()
+    {
+        if (Model.GameObjectType == GameObjectType.Air)
+        {
+            AudioHelper.PlayJetBreakup(transform.position);
+        }
+        SpawnExplosion(HitType.Explosion, transform.position, true);
+        base.Kill();
+    }
 }

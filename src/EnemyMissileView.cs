@@ -1,43 +1,42 @@
 using BattleGroupModel;
-using UnityEngine;
 
 /// <summary>
 /// The view of an enemy missile or torpedo, turned along its heading, with its launch sound.
 /// </summary>
 public class EnemyMissileView : GameObjectView<IEnemyMissile>
 {
-	public override RenderLayer RenderLayer
-	{
-		get { return IsMissile ? RenderLayer.Missiles : RenderLayer.EnemyTorpedos; }
-	}
+    public override RenderLayer RenderLayer
+    {
+        get { return IsMissile ? RenderLayer.Missiles : RenderLayer.EnemyTorpedos; }
+    }
 
-	private bool IsMissile
-	{
-		get { return Model.GameObjectType == GameObjectType.Missile; }
-	}
+    private bool IsMissile
+    {
+        get { return Model.GameObjectType == GameObjectType.Missile; }
+    }
 
-	public override void Init()
-	{
-		base.Init();
-		if (IsMissile)
-		{
-			AudioHelper.PlayEnemyMissileLaunch(gameObject);
-		}
-		else
-		{
-			AudioHelper.PlayEnemyTorpedoLaunch(gameObject);
-		}
-	}
+    public override void Init()
+    {
+        base.Init();
+        if (IsMissile)
+        {
+            AudioHelper.PlayEnemyMissileLaunch(gameObject);
+        }
+        else
+        {
+            AudioHelper.PlayEnemyTorpedoLaunch(gameObject);
+        }
+    }
 
-	internal override void UpdateFromModel()
-	{
-		base.UpdateFromModel();
-		transform.right = Model.Forward.ToVector3();
-	}
+    internal override void UpdateFromModel()
+    {
+        base.UpdateFromModel();
+        transform.right = Model.Forward.ToVector3();
+    }
 
-	public override void Kill()
-	{
-		SpawnExplosion(IsMissile ? HitType.Explosion : HitType.Splash, transform.position, true);
-		base.Kill();
-	}
+    public override void Kill()
+    {
+        SpawnExplosion(IsMissile ? HitType.Explosion : HitType.Splash, transform.position, true);
+        base.Kill();
+    }
 }

@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class GameCenterButton : MonoBehaviour
 {
-	public GameObject BuyNowImage;
+    public GameObject BuyNowImage;
 
-	public void UpdateBuyNowButtonImage()
-	{
-		var keyChecker = FindObjectOfType(typeof(CDKeyChecker)) as CDKeyChecker;
-		// Without a checker the game runs as the demo, so the image stays.
-		BuyNowImage.renderer.enabled = keyChecker == null || !keyChecker.IsValid;
-	}
+    public void UpdateBuyNowButtonImage()
+    {
+        var keyChecker = FindObjectOfType(typeof(CDKeyChecker)) as CDKeyChecker;
+        // Without a checker the game runs as the demo, so the image stays.
+        BuyNowImage.renderer.enabled = keyChecker == null || !keyChecker.IsValid;
+    }
 }

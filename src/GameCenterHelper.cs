@@ -3,5 +3,5 @@
 /// </summary>
 public class GameCenterHelper
 {
-	public static GameCenterHelper Instance { get; private set; }
+    public static GameCenterHelper Instance { get; private set; }
 }

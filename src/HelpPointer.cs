@@ -7,30 +7,30 @@ using UnityEngine;
 /// </summary>
 public class HelpPointer : MonoBehaviour
 {
-	public float ShowTime = 5;
+    public float ShowTime = 5;
 
-	public IEnemy FollowEnemy;
-	public IGameObjectView FollowEnemyView;
-	public bool ShowUntilDestroyed;
+    public IEnemy FollowEnemy;
+    public IGameObjectView FollowEnemyView;
+    public bool ShowUntilDestroyed;
 
-	private GameWorldView gameWorld;
-	private float endTime;
+    private GameWorldView gameWorld;
+    private float endTime;
 
-	void Awake()
-	{
-		gameWorld = GameWorldView.GameWorldStatic;
-		gameWorld.HelpPointers.Add(this);
-		endTime = gameWorld.GameTime + ShowTime;
-	}
+    void Awake()
+    {
+        gameWorld = GameWorldView.GameWorldStatic;
+        gameWorld.HelpPointers.Add(this);
+        endTime = gameWorld.GameTime + ShowTime;
+    }
 
-	void Update()
-	{
-		if (gameWorld.GetEnemy(FollowEnemy) == null || (!ShowUntilDestroyed && gameWorld.GameTime > endTime))
-		{
-			gameWorld.HelpPointers.Remove(this);
-			Destroy(gameObject);
-			return;
-		}
-		transform.position += FollowEnemyView.GetPositionDifference();
-	}
+    void Update()
+    {
+        if (gameWorld.GetEnemy(FollowEnemy) == null || (!ShowUntilDestroyed && gameWorld.GameTime > endTime))
+        {
+            gameWorld.HelpPointers.Remove(this);
+            Destroy(gameObject);
+            return;
+        }
+        transform.position += FollowEnemyView.GetPositionDifference();
+    }
 }

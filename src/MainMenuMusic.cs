@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class MainMenuMusic : MonoBehaviour
 {
-	public void Play()
-	{
-		audio.Play();
-	}
+    public void Play()
+    {
+        audio.Play();
+    }
 }

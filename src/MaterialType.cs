@@ -3,8 +3,8 @@
 /// </summary>
 public enum MaterialType
 {
-	Plasma,
-	Ion,
-	Gauss,
-	Beam
+    Plasma,
+    Ion,
+    Gauss,
+    Beam
 }

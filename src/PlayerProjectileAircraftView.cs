@@ -6,23 +6,23 @@ using UnityEngine;
 /// </summary>
 public class PlayerProjectileAircraftView : PlayerProjectileView, IParentWithHeight
 {
-	public float FlightHeight = 40;
+    public float FlightHeight = 40;
 
-	private float launchTime;
+    private float launchTime;
 
-	public override RenderLayer RenderLayer
-	{
-		get { return RenderLayer.PlayerProjectileAircraft; }
-	}
+    public override RenderLayer RenderLayer
+    {
+        get { return RenderLayer.PlayerProjectileAircraft; }
+    }
 
-	public float Height
-	{
-		get { return Mathf.Min(FlightHeight, (Time.time - launchTime) * FlightHeight); }
-	}
+    public float Height
+    {
+        get { return Mathf.Min(FlightHeight, (Time.time - launchTime) * FlightHeight); }
+    }
 
-	public override void Init()
-	{
-		launchTime = Time.time;
-		base.Init();
-	}
+    public override void Init()
+    {
+        launchTime = Time.time;
+        base.Init();
+    }
 }

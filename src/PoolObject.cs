@@ -7,26 +7,21 @@ using UnityEngine;
 /// </summary>
 public class PoolObject : MonoBehaviour
 {
-	protected internal GameWorldView gameWorld;
-	internal Stack<PoolObject> pool;
+    protected internal GameWorldView gameWorld;
+    internal Stack<PoolObject> pool;
 
-	public virtual void Init()
-	{
-	}
+    public virtual void Init()
+    {
+    }
 
-	public void Destroy()
-	{
-		if (pool == null)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		// An object already back in the pool is inactive; giving it back twice would hand it out twice.
-		if (!gameObject.active)
-		{
-			return;
-		}
-		gameObject.SetActiveRecursively(false);
-		pool.Push(this);
-	}
+    public void Destroy()
+    {
+        if (pool == null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        gameObject.SetActiveRecursively(false);
+        pool.Push(this);
+    }
 }

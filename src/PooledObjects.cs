@@ -6,11 +6,11 @@ using UnityEngine;
 /// </summary>
 public class PooledObjects : MonoBehaviour
 {
-	public List<PoolObject> ObjectList;
-	public List<int> Counts;
+    public List<PoolObject> ObjectList;
+    public List<int> Counts;
 
-	public int GetCount(int index)
-	{
-		return Counts[index];
-	}
+    public int GetCount(int index)
+    {
+        return Counts[index];
+    }
 }

@@ -3,18 +3,18 @@
 /// </summary>
 public static class QualityHelper
 {
-	public static bool IsLowQuality()
-	{
-		return false;
-	}
+    public static bool IsLowQuality()
+    {
+        return false;
+    }
 
-	public static bool IsMediumQuality()
-	{
-		return false;
-	}
+    public static bool IsMediumQuality()
+    {
+        return false;
+    }
 
-	public static bool IsHighQuality()
-	{
-		return true;
-	}
+    public static bool IsHighQuality()
+    {
+        return true;
+    }
 }

@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class SetRenderQueue : MonoBehaviour
 {
-	public int RenderQueue;
+    public int RenderQueue;
 
-	public void UpdateRenderQueue()
-	{
-		renderer.material.renderQueue = RenderQueue;
-	}
+    public void UpdateRenderQueue()
+    {
+        renderer.material.renderQueue = RenderQueue;
+    }
 }

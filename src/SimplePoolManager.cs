@@ -6,66 +6,62 @@ using UnityEngine;
 /// </summary>
 public class SimplePoolManager
 {
-	private Dictionary<PoolObject, Stack<PoolObject>> pools = new Dictionary<PoolObject, Stack<PoolObject>>();
+    private Dictionary<PoolObject, Stack<PoolObject>> pools = new Dictionary<PoolObject, Stack<PoolObject>>();
 
-	public void AddPool(PoolObject prefab, int count)
-	{
-		Stack<PoolObject> pool;
-		if (!pools.TryGetValue(prefab, out pool))
-		{
-			pool = new Stack<PoolObject>();
-			pools[prefab] = pool;
-		}
-		for (int i = 0; i < count; i++)
-		{
-			var pooledObject = (PoolObject)Object.Instantiate(prefab);
-			pooledObject.pool = pool;
-			pooledObject.gameObject.SetActiveRecursively(false);
-			pool.Push(pooledObject);
-		}
-	}
+    public void AddPool(PoolObject prefab, int count)
+    {
+        var pool = new Stack<PoolObject>();
+        pools[prefab] = pool;
+        for (int i = 0; i < count; i++)
+        {
+            var pooledObject = (PoolObject)Object.Instantiate(prefab);
+            pooledObject.pool = pool;
+            pooledObject.gameObject.SetActiveRecursively(false);
+            pool.Push(pooledObject);
+        }
+    }
 
-	public PoolObject InstantiateFromPool(PoolObject prefab)
-	{
-		var pooledObject = Take(prefab);
-		if (pooledObject != null)
-		{
-			pooledObject.Init();
-		}
-		return pooledObject;
-	}
+    public PoolObject InstantiateFromPool(PoolObject prefab)
+    {
+        var pooledObject = Take(prefab);
+        if (pooledObject != null)
+        {
+            pooledObject.Init();
+        }
+        return pooledObject;
+    }
 
-	public PoolObject InstantiateFromPool(PoolObject prefab, Vector3 position, Quaternion rotation)
-	{
-		var pooledObject = Take(prefab);
-		if (pooledObject == null)
-		{
-			return null;
-		}
-		pooledObject.transform.position = position;
-		pooledObject.transform.rotation = rotation;
-		pooledObject.Init();
-		return pooledObject;
-	}
+    public PoolObject InstantiateFromPool(PoolObject prefab, Vector3 position, Quaternion rotation)
+    {
+        var pooledObject = Take(prefab);
+        if (pooledObject == null)
+        {
+            return null;
+        }
+        pooledObject.transform.position = position;
+        pooledObject.transform.rotation = rotation;
+        pooledObject.Init();
+        return pooledObject;
+    }
 
-	public void DestroyFromPool(PoolObject obj)
-	{
-		obj.Destroy();
-	}
+    public void DestroyFromPool(PoolObject obj)
+    {
+        obj.Destroy();
+    }
 
-	/// <summary>
-	/// Activates an object of the prefab's pool without running its Init.
-	/// </summary>
-	internal PoolObject Take(PoolObject prefab)
-	{
-		var pool = pools[prefab];
-		if (pool.Count == 0)
-		{
-			return null;
-		}
-		var pooledObject = pool.Pop();
-		pooledObject.gameWorld = GameWorldView.GameWorldStatic;
-		pooledObject.gameObject.SetActiveRecursively(true);
-		return pooledObject;
-	}
+    /// <summary>
+    /// Activates an object of the prefab's pool without running its Init.
+    /// </summary>
+    internal PoolObject Take(PoolObject prefab)
+    {
+        var pool = pools[prefab];
+        if (pool.Count == 0)
+        {
+            return null;
+        }
+        var pooledObject = pool.Pop();
+        pooledObject.gameWorld = GameWorldView.GameWorldStatic;
+        pooledObject.gameObject.SetActiveRecursively(true);
+        return pooledObject;
+    }
 }

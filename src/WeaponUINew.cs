@@ -5,8 +5,8 @@ using UnityEngine;
 /// </summary>
 public class WeaponUINew : MonoBehaviour
 {
-	public void Hide()
-	{
-		gameObject.SetActiveRecursively(false);
-	}
+    public void Hide()
+    {
+        gameObject.SetActiveRecursively(false);
+    }
 }

@@ -9,7 +9,7 @@ using System.Net.Http;
 /// </summary>
 class Game : IDisposable
 {
-    public readonly string Prefs;
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
     readonly TextWriter console = Console.Out;
     readonly StringWriter output = new StringWriter();
     public Session Session;
@@ -18,12 +18,11 @@ class Game : IDisposable
     /// The update check goes to `proxy` (a local server of the test's), or to a closed local port, never to the
     /// address the game names.
     /// </summary>
-    public Game(string scene = "Intro", string prefs = null, string proxy = "http://127.0.0.1:9")
+    public Game(string scene = "Intro", string proxy = "http://127.0.0.1:9")
     {
         HttpClient.DefaultProxy = new WebProxy(proxy);
-        Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
         Console.SetOut(output);
-        Session = new Session(Prefs, 0, scene);
+        Session = new Session(prefs, 0, scene);
     }
 
     /// <summary>
@@ -41,12 +40,12 @@ class Game : IDisposable
     /// </summary>
     public void Restart(string scene = "Intro")
     {
-        Session = new Session(Prefs, 0, scene);
+        Session = new Session(prefs, 0, scene);
     }
 
     public void Dispose()
     {
         Console.SetOut(console);
-        File.Delete(Prefs);
+        File.Delete(prefs);
     }
 }

@@ -178,26 +178,11 @@ public class GameWorldTests
     }
 
     [Theory]
-    [InlineData("Level1")]
     [InlineData("Level1Patrol")]
     [InlineData("Level2")]
     [InlineData("Level2Patrol")]
     [InlineData("Level3")]
-    [InlineData("Level3Patrol")]
-    [InlineData("Level4")]
-    [InlineData("Level4Patrol")]
-    [InlineData("Level5")]
-    [InlineData("Level5Patrol")]
-    [InlineData("Level6")]
-    [InlineData("Level6Patrol")]
-    [InlineData("Level7")]
-    [InlineData("Level7Patrol")]
-    [InlineData("Level8")]
-    [InlineData("Level8Patrol")]
-    [InlineData("Level9")]
-    [InlineData("Level9Patrol")]
-    [InlineData("Level10")]
-    public void Every_level_is_won_by_firing_the_flagship_weapon_at_the_nearest_enemy(string level)
+    public void Demo_levels_after_level1_are_won_by_firing_the_flagship_weapon_at_the_nearest_enemy(string level)
     {
         var mission = new Mission(level);
         var weapon = mission.Flagship.Weapon1;

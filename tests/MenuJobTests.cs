@@ -78,15 +78,11 @@ public class MenuJobTests
     }
 
     /// <summary>
-    /// Plays the loaded mission: fires at the enemies and clicks through the talk until the end screen, then
-    /// goes back to the menu.
+    /// Plays the loaded mission to the end screen, then goes back to the menu.
     /// </summary>
     static void Win(Game game)
     {
-        for (int i = 0; i < 300 && Find("MainMenu") == null; i++)
-        {
-            game.Run("press Enemy (Clone)", "release", "wait 0.5", i % 8 == 0 ? "click Sea" : "");
-        }
+        MissionJobTests.Win(game);
         game.Run("click MainMenu", "wait 2");
     }
 

@@ -1,22 +1,19 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using BattleGroupModel;
-using JsonFx.Json;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The data files, read the way the game's Serializer reads them.
+/// The data files, read through the game's Serializer.
 /// </summary>
 static class Data
 {
     public static T Load<T>(string name)
     {
-        var path = Path.Combine(AppContext.BaseDirectory, "Resources", "levels", name + ".json");
-        return new JsonReader().Read<T>(File.ReadAllText(path));
+        return Serializer.DeserializeResource<T>("levels/" + name);
     }
 
     public static List<PlayerCraftData> Crafts { get { return Load<List<PlayerCraftData>>("playercraft"); } }

@@ -415,7 +415,7 @@ public class MissionJobTests
             Assert.Contains("Flagship Destroyed: Mission Failed | Confirmed Kills: 0 | Damage Sustained: 6 |", screen);
             Assert.DoesNotContain("Rating", screen);
             Assert.DoesNotContain("*", screen);
-            Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>().Where(x => x.name == "ShipExplosion (Clone)"));
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>(), x => x.name == "ShipExplosion (Clone)");
             game.Run("wait 4");
             Assert.True(ship == null);
 

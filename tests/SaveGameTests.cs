@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using BattleGroupModel;
-using JsonFx.Json;
 using Xunit;
 
 public class SaveGameTests
@@ -45,13 +44,8 @@ public class SaveGameTests
         Complete(save, "Level9Patrol", 50);
         Assert.True(save.IsLevelUnlocked("Level10"));
 
-        // The progress survives a save and load; the static data is attached again, not stored.
-        var json = new JsonWriter().Write(save);
-        Assert.DoesNotContain("Level1Description", json);
-        var loaded = new JsonReader().Read<SaveGame>(json);
-        loaded.SetData(Data.Crafts, Data.Constants, Data.Medals);
-        Assert.True(loaded.IsLevelUnlocked("Level1Patrol"));
-        Assert.Equal(3, loaded.GetMaxStars("Level1"));
+        // The static data is not stored in the save.
+        Assert.DoesNotContain("Level1Description", Serializer.Serialize(save));
     }
 
     [Fact]

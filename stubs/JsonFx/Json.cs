@@ -13,7 +13,6 @@ namespace JsonFx.Json
         internal static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
         {
             Converters = { new StringEnumConverter() },
-            MissingMemberHandling = MissingMemberHandling.Ignore,
             ObjectCreationHandling = ObjectCreationHandling.Replace
         };
 

@@ -24,7 +24,6 @@ namespace UnityEngine
         public float time;
         public string functionName;
         public string stringParameter;
-        public Object objectReferenceParameter;
     }
 
     public class AnimationState
@@ -43,7 +42,7 @@ namespace UnityEngine
         }
     }
 
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Component, IEnumerable
     {
         List<AnimationState> states = new List<AnimationState>();
 
@@ -133,7 +132,7 @@ namespace UnityEngine
                 {
                     if (e.time >= from && (e.time < to || (to >= len && e.time <= len)))
                     {
-                        gameObject.SendMessage(e.functionName, (object)e.objectReferenceParameter ?? e.stringParameter);
+                        gameObject.SendMessage(e.functionName, e.stringParameter);
                     }
                 }
                 s.time = to;
@@ -159,13 +158,11 @@ namespace UnityEngine
 
     public enum AudioRolloffMode
     {
-        Logarithmic,
-        Linear,
-        Custom
+        Linear
     }
 
     // Plays for clip.length / pitch seconds of game time, or until Stop when looping.
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         double start;
         bool playing;

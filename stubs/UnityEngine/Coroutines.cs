@@ -7,11 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public class Coroutine : YieldInstruction
+    public class Coroutine
     {
         internal IEnumerator it;
         internal MonoBehaviour owner;
@@ -21,7 +17,7 @@ namespace UnityEngine
         internal bool done, endOfFrame;
     }
 
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds;
 
@@ -31,19 +27,14 @@ namespace UnityEngine
         }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction
+    public class WaitForEndOfFrame
     {
     }
 
     // Done when the level load it stands for has happened.
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public bool isDone { get; internal set; }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
     }
 
     // A real HTTP GET on a background task; error stays null while it is pending.

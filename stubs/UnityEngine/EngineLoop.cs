@@ -55,7 +55,6 @@ namespace UnityEngine
             Time.deltaTime = 0f;
             Time.fixedDeltaTime = 0.02f;
             Screen.SetResolution(960, 640, false);
-            Screen.showCursor = true;
             MousePosition = Vector3.zero;
             ScrollWheel = 0f;
             buttons = new bool[3];
@@ -68,7 +67,6 @@ namespace UnityEngine
             Application.loadedLevelName = null;
             Application.pendingLevel = null;
             Application.loads.Clear();
-            Application.targetFrameRate = -1;
             Random.rng = new System.Random(seed);
             PlayerPrefs.Load(prefsPath);
         }
@@ -78,13 +76,8 @@ namespace UnityEngine
             scenes[name] = build;
         }
 
-        // A GameObject registered here becomes a prefab.
         public static void RegisterResource(string path, Object asset)
         {
-            if (asset is GameObject)
-            {
-                MakePrefab((GameObject)asset);
-            }
             resources[path] = asset;
         }
 
@@ -175,7 +168,7 @@ namespace UnityEngine
             Resume();
             foreach (Animation a in comps.OfType<Animation>().ToArray())
             {
-                if (!a.destroyed && a.enabled && a.gameObject.active)
+                if (!a.destroyed && a.gameObject.active)
                 {
                     a.Advance(FrameTime);
                 }
@@ -183,9 +176,14 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             Event.current = new Event { type = EventType.Repaint };
             Broadcast("OnGUI");
-            foreach (KeyValuePair<KeyCode, char> k in Input.keys.Select(k => new KeyValuePair<KeyCode, char>(k, '\0')).Concat(typed.Select(c => new KeyValuePair<KeyCode, char>(Key(c), c))).ToArray())
+            foreach (KeyCode k in Input.keys)
             {
-                Event.current = new Event { type = EventType.KeyDown, keyCode = k.Key, character = k.Value };
+                Event.current = new Event { type = EventType.KeyDown, keyCode = k };
+                Broadcast("OnGUI");
+            }
+            foreach (char c in typed)
+            {
+                Event.current = new Event { type = EventType.KeyDown, character = c };
                 Broadcast("OnGUI");
             }
             typed = "";
@@ -215,19 +213,6 @@ namespace UnityEngine
                 }
             }
             Purge();
-        }
-
-        static KeyCode Key(char c)
-        {
-            if (c == '\n' || c == '\r')
-            {
-                return KeyCode.Return;
-            }
-            if (c == '\b')
-            {
-                return KeyCode.Backspace;
-            }
-            return c == ' ' || (c < 128 && char.IsLetterOrDigit(c)) ? (KeyCode)char.ToLowerInvariant(c) : KeyCode.None;
         }
 
         static void TakeInput()
@@ -261,14 +246,14 @@ namespace UnityEngine
 
         static bool Startable(MonoBehaviour m)
         {
-            return !m.destroyed && m.enabled && m.gameObject.active;
+            return !m.destroyed && m.gameObject.active;
         }
 
         static void Broadcast(string message)
         {
             foreach (MonoBehaviour m in comps.OfType<MonoBehaviour>().ToArray())
             {
-                if (m.started && !m.destroyed && m.enabled && m.gameObject.active)
+                if (m.started && !m.destroyed && m.gameObject.active)
                 {
                     Call(m, message);
                 }
@@ -291,7 +276,7 @@ namespace UnityEngine
                 m.awoken = true;
                 Call(m, "Awake");
             }
-            if (m.enabled && !m.live && m.gameObject.active)
+            if (!m.live && m.gameObject.active)
             {
                 m.live = true;
                 Call(m, "OnEnable");
@@ -310,14 +295,9 @@ namespace UnityEngine
                 m.live = false;
                 Call(m, "OnDisable");
             }
-            StopAll(m);
-        }
-
-        static void StopAll(Component c)
-        {
             foreach (Coroutine r in routines)
             {
-                if (r.owner == (object)c)
+                if (r.owner == (object)m)
                 {
                     r.done = true;
                 }
@@ -334,16 +314,16 @@ namespace UnityEngine
             return list;
         }
 
-        // Destroys at once: OnDisable, then OnDestroy, for the object and all below it; stops their coroutines,
-        // detaches the object from its parent and marks everything destroyed.
+        // Destroys a game object at once: OnDisable, then OnDestroy, for it and all below it; stops their coroutines,
+        // detaches it from its parent and marks everything destroyed.
         static void Kill(Object o)
         {
-            if (o == null)
+            GameObject go = (GameObject)o;
+            if (go == null)
             {
                 return;
             }
-            GameObject go = o as GameObject;
-            Component[] cs = go != null ? Tree(go).SelectMany(g => g.comps).ToArray() : o is Component ? new[] { (Component)o } : new Component[0];
+            Component[] cs = Tree(go).SelectMany(g => g.comps).ToArray();
             foreach (MonoBehaviour m in cs.OfType<MonoBehaviour>())
             {
                 Deactivate(m);
@@ -355,23 +335,15 @@ namespace UnityEngine
                     Call(m, "OnDestroy");
                 }
             }
-            if (go != null)
+            go.transform.Link(null);
+            foreach (GameObject g in Tree(go))
             {
-                go.transform.Link(null);
-                foreach (GameObject g in Tree(go))
-                {
-                    g.destroyed = true;
-                }
-            }
-            else if (o is Component)
-            {
-                ((Component)o).gameObject.comps.Remove((Component)o);
+                g.destroyed = true;
             }
             foreach (Component c in cs)
             {
                 c.destroyed = true;
             }
-            o.destroyed = true;
         }
 
         // Instantiate: a deep copy of the hierarchy whose references into it point at the copies.
@@ -388,7 +360,6 @@ namespace UnityEngine
                 {
                     if (kv.Key is MonoBehaviour)
                     {
-                        ((MonoBehaviour)kv.Value).enabled = ((MonoBehaviour)kv.Key).enabled;
                         foreach (FieldInfo f in Fields(kv.Key.GetType()))
                         {
                             f.SetValue(kv.Value, Remap(f.GetValue(kv.Key), map));
@@ -475,22 +446,16 @@ namespace UnityEngine
             return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
         }
 
-        // The fields Unity would serialize on a script: public or [SerializeField] instance fields of the script's
-        // own classes, leaving out interfaces, delegates and generic collections other than List.
+        // The fields Unity would serialize on a script: public instance fields, leaving out interfaces, delegates and
+        // generic collections other than List.
         internal static FieldInfo[] Fields(Type type)
         {
             FieldInfo[] fs;
             if (!fieldCache.TryGetValue(type, out fs))
             {
-                List<FieldInfo> list = new List<FieldInfo>();
-                for (Type t = type; t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-                {
-                    list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(f =>
-                        (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
-                        && !f.FieldType.IsInterface && !typeof(Delegate).IsAssignableFrom(f.FieldType)
-                        && (!f.FieldType.IsGenericType || f.FieldType.IsValueType || IsList(f.FieldType))));
-                }
-                fieldCache[type] = fs = list.ToArray();
+                fieldCache[type] = fs = type.GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f =>
+                    !f.IsInitOnly && !f.FieldType.IsInterface && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+                    && (!f.FieldType.IsGenericType || f.FieldType.IsValueType || IsList(f.FieldType))).ToArray();
             }
             return fs;
         }
@@ -583,7 +548,7 @@ namespace UnityEngine
                     continue;
                 }
                 object w = r.wait;
-                if (w is WaitForSeconds ? now >= r.until : w is WWW ? ((WWW)w).isDone : w is AsyncOperation ? ((AsyncOperation)w).isDone : !(w is Coroutine) || ((Coroutine)w).done)
+                if (w is WaitForSeconds ? now >= r.until : w is WWW ? ((WWW)w).isDone : !(w is AsyncOperation) || ((AsyncOperation)w).isDone)
                 {
                     Advance(r);
                 }

@@ -127,16 +127,6 @@ namespace UnityEngine
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
-
-        public static Vector3 operator *(float d, Vector3 a)
-        {
-            return a * d;
-        }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
-        }
     }
 
     public struct Quaternion
@@ -257,16 +247,11 @@ namespace UnityEngine
         public static Color yellow { get { return new Color(1, 0.92156863f, 0.015686275f, 1); } }
     }
 
+    // GUI.TextField draws nothing, so the position is not kept.
     public struct Rect
     {
-        public float x, y, width, height;
-
         public Rect(float x, float y, float width, float height)
         {
-            this.x = x;
-            this.y = y;
-            this.width = width;
-            this.height = height;
         }
     }
 

@@ -75,8 +75,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject ?? ((Component)target).gameObject;
-            go.kept = true;
+            ((GameObject)target).kept = true;
         }
 
         public static Object FindObjectOfType(Type type)
@@ -87,10 +86,6 @@ namespace UnityEngine
         // Active scene objects (never prefabs) in creation order.
         public static Object[] FindObjectsOfType(Type type)
         {
-            if (type == typeof(GameObject))
-            {
-                return EngineLoop.objects.Where(g => !g.destroyed && g.active).ToArray();
-            }
             return EngineLoop.comps.Where(c => !c.destroyed && c.gameObject.active && type.IsInstanceOfType(c)).ToArray<Object>();
         }
     }
@@ -105,8 +100,6 @@ namespace UnityEngine
         public Renderer renderer { get { return gameObject.renderer; } }
         public AudioSource audio { get { return gameObject.audio; } }
         public Animation animation { get { return gameObject.animation; } }
-        public Collider collider { get { return gameObject.collider; } }
-        public ParticleEmitter particleEmitter { get { return gameObject.particleEmitter; } }
 
         public override string name
         {
@@ -117,7 +110,6 @@ namespace UnityEngine
         public string tag
         {
             get { return gameObject.tag; }
-            set { gameObject.tag = value; }
         }
 
         public T GetComponent<T>() where T : Component
@@ -125,19 +117,9 @@ namespace UnityEngine
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
+        public void SendMessage(string methodName)
         {
-            return gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>() where T : Component
-        {
-            return gameObject.GetComponents<T>();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            gameObject.SendMessage(methodName, value, options);
+            gameObject.SendMessage(methodName);
         }
 
         // The copy Instantiate gives to a clone; engine components override it for state that must not be shared.
@@ -147,12 +129,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool awoken, live, started, queued;
 
@@ -175,10 +152,6 @@ namespace UnityEngine
         internal List<Component> comps = new List<Component>();
         internal bool activeSelf = true, prefab, kept;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -192,7 +165,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
         // Unity 3.x: each object has its own flag; a parent's flag does not reach its children.
@@ -242,11 +214,6 @@ namespace UnityEngine
             return comps.FirstOrDefault(c => type.IsInstanceOfType(c));
         }
 
-        public T[] GetComponents<T>() where T : Component
-        {
-            return comps.OfType<T>().ToArray();
-        }
-
         public Component[] GetComponents(Type type)
         {
             return comps.Where(c => type.IsInstanceOfType(c)).ToArray();
@@ -263,7 +230,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in EngineLoop.Fields(typeof(T)))
                 {
-                    if (f.IsPublic && f.GetValue(m) == null)
+                    if (f.GetValue(m) == null)
                     {
                         if (f.FieldType == typeof(string))
                         {
@@ -339,11 +306,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.All)]
     public class ExecuteInEditMode : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
     {
     }
 }

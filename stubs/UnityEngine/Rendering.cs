@@ -150,13 +150,12 @@ namespace UnityEngine
     }
 
     // Orthographic: looks down its forward (+z); screen pixels have their origin at the bottom left.
-    public class Camera : Behaviour
+    public class Camera : Component
     {
-        public bool orthographic { get; set; } = true;
-        public float orthographicSize { get; set; } = 320f;
-        public float depth { get; set; }
+        public float orthographicSize { get; } = 320f;
+        public float depth { get; }
 
-        // The first enabled camera on an active object tagged "MainCamera".
+        // The first camera on an active object tagged "MainCamera".
         public static Camera main
         {
             get { return allCameras.FirstOrDefault(c => c.tag == "MainCamera"); }
@@ -169,7 +168,7 @@ namespace UnityEngine
 
         public static Camera[] allCameras
         {
-            get { return EngineLoop.comps.OfType<Camera>().Where(c => !c.destroyed && c.enabled && c.gameObject.active).ToArray(); }
+            get { return EngineLoop.comps.OfType<Camera>().Where(c => !c.destroyed && c.gameObject.active).ToArray(); }
         }
 
         float Scale
@@ -198,7 +197,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled { get; set; } = true;
     }
 
     // An axis-aligned box in the object's local space.
@@ -212,18 +210,17 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public static class Physics
     {
-        // Enabled box colliders of active scene objects that the ray enters within distance; unordered.
+        // Box colliders of active scene objects that the ray enters within distance; unordered.
         public static RaycastHit[] RaycastAll(Ray ray, float distance)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (BoxCollider b in EngineLoop.comps.OfType<BoxCollider>())
             {
-                if (b.destroyed || !b.enabled || !b.gameObject.active)
+                if (b.destroyed || !b.gameObject.active)
                 {
                     continue;
                 }
@@ -246,7 +243,7 @@ namespace UnityEngine
                 }
                 if (near <= far && near <= distance)
                 {
-                    hits.Add(new RaycastHit { collider = b, distance = (float)near, point = ray.origin + ray.direction * (float)near });
+                    hits.Add(new RaycastHit { collider = b, distance = (float)near });
                 }
             }
             return hits.ToArray();

@@ -69,7 +69,7 @@ namespace UnityEngine
         public static int width { get; internal set; } = 960;
         public static int height { get; internal set; } = 640;
         public static bool fullScreen { get; set; }
-        public static bool showCursor { get; set; } = true;
+        public static bool showCursor { get; set; }
 
         public static Resolution[] resolutions
         {
@@ -107,7 +107,7 @@ namespace UnityEngine
         internal static bool quit;
 
         public static string loadedLevelName { get; internal set; }
-        public static int targetFrameRate { get; set; } = -1;
+        public static int targetFrameRate { get; set; }
 
         public static RuntimePlatform platform
         {
@@ -248,7 +248,7 @@ namespace UnityEngine
                 string f = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
                 if (File.Exists(f))
                 {
-                    return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(f) };
+                    return new TextAsset { text = File.ReadAllText(f) };
                 }
             }
             return null;
@@ -262,21 +262,12 @@ namespace UnityEngine
             Console.Out.WriteLine(message ?? "Null");
         }
 
-        public static void LogWarning(object message)
-        {
-            Log(message);
-        }
-
         public static void LogError(object message)
         {
             Log(message);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f)
+        public static void DrawLine(Vector3 start, Vector3 end)
         {
         }
     }
@@ -292,8 +283,8 @@ namespace UnityEngine
 
     public enum EventType
     {
-        KeyDown = 4,
-        Repaint = 7
+        KeyDown,
+        Repaint
     }
 
     public class Event
@@ -335,18 +326,17 @@ namespace UnityEngine
         }
     }
 
-    // Unity's numbering: letters and digits are their (lower-case) character codes.
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        KeypadEnter = 271
+        None,
+        Backspace,
+        Return,
+        Escape,
+        Space,
+        F,
+        M,
+        U,
+        KeypadEnter
     }
 
     public enum DeviceOrientation
@@ -354,9 +344,6 @@ namespace UnityEngine
         Unknown,
         Portrait,
         PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        FaceUp,
-        FaceDown
+        LandscapeLeft
     }
 }

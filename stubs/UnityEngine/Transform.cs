@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public Quaternion localRotation
         {
-            get { return lr; }
             set { lr = value; }
         }
 
@@ -78,11 +77,6 @@ namespace UnityEngine
                 rotation = wr;
                 ls = p == null ? ws : Divide(ws, p.lossyScale);
             }
-        }
-
-        public Transform root
-        {
-            get { return p == null ? this : p.root; }
         }
 
         public int childCount
