@@ -193,7 +193,6 @@ public class AudioHelper : MonoBehaviour
                 {
                     // This is if the sound has been deleted somewhere else
                     sounds.Remove(audioSource);
-                    i++;
                     continue;
                 }
                 if (fadeOut)
@@ -998,7 +997,7 @@ public class AudioHelper : MonoBehaviour
         // Total alarm time, for example 3 repeats of a 1.5 s clip gives 4.5 s. The flag stays set
         // until then.
         var length = source.clip.length * alarms;
-        var timeUntilScreams = Random.Range(0, 1);
+        var timeUntilScreams = Random.Range(0f, 1f);
 
         yield return new WaitForSeconds(timeUntilScreams);
 

@@ -660,7 +660,7 @@ public partial class GameWorldView : MonoBehaviour
         if (GetSecondaryShip() == null)
             return;
 
-        if (CurrentLevelName == "Level1" && CurrentLevelName == "Level1Patrol" && CurrentLevelName == "Level2")
+        if (CurrentLevelName == "Level1" || CurrentLevelName == "Level1Patrol" || CurrentLevelName == "Level2")
             return;
 
         if (currentSecondaryTutorial != null)
@@ -1347,6 +1347,8 @@ public partial class GameWorldView : MonoBehaviour
 			return;
 			
 		var aimInfo = this.GetAimInfo(upInfo.inputID);
+		if(aimInfo == null)
+			return;
 		Vector2 aimPosition = VectorHelpers.ToVector2Pos(aimInfo.Position);
 
 		var weaponToUse = this.GetWeaponToUse(currentWeapon, upInfo.rightClick);
@@ -1383,15 +1385,12 @@ public partial class GameWorldView : MonoBehaviour
         if (result == FireAtPositionResult.CanHitTarget || result == FireAtPositionResult.CannotHitTarget)
         {
             WeaponFired(currentWeapon);
-            if (DEBUG_UIDisabled)
-                return;
 
-            if (result == FireAtPositionResult.CanHitTarget)
+            if (result == FireAtPositionResult.CanHitTarget && !DEBUG_UIDisabled)
             {
 				var damageArea = InstantiateFromPool(DamageAreaPrefab, aimInfo.Position, Quaternion.identity);
-				if(damageArea == null)
-					return;
-                damageArea.GetComponent<DamageArea>().Init(weaponToUse.DamageRadius * 2, result);
+				if(damageArea != null)
+					damageArea.GetComponent<DamageArea>().Init(weaponToUse.DamageRadius * 2, result);
             }
         }
 		

@@ -168,6 +168,11 @@ public class MainMenuCamera : MonoBehaviour
 
 	public void GoToPosition(int position, Action callWhenArrived)
 	{
+		// A move in progress keeps its own callback.
+		if(currentPosition != null)
+		{
+			return;
+		}
 		arrivedAtPosition = callWhenArrived;
 		GoToPosition(position);
 	}
@@ -237,10 +242,11 @@ public class MainMenuCamera : MonoBehaviour
 			currentPosition = null;
 			if(arrivedAtPosition != null)
 			{
-				// The callback is taken before clearing only because it runs once; a callback that
-				// starts a new move may replace it.
-				arrivedAtPosition();
+				// The callback is cleared before it runs, so a callback that starts a new move keeps
+				// that move's callback.
+				Action arrived = arrivedAtPosition;
 				arrivedAtPosition = null;
+				arrived();
 			}
 		}
 		else

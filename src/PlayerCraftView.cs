@@ -407,22 +407,21 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
     }
 
     /// <summary>
-    /// Fades the CIWS launch audio to silence over about one second per unit of volume, and plays
-    /// the sinking animation at half speed while it fades. If the volume is already 0, the
-    /// animation is never enabled here.
+    /// Plays the sinking animation at half speed, and fades the CIWS launch audio to silence over
+    /// about one second per unit of volume. The animation runs even when the volume is already 0.
     /// </summary>
     IEnumerator KillIt()
     {
         AudioSource ciwsLaunchAudio = ((AudioSource)gameWorld.audioHelper.ciwsLaunchSource.audio);
         AnimationState anim = imageParent.animation["sinking"];
         anim.speed = 0.5f;
+        if (IsDead)
+        {
+            anim.enabled = true;
+        }
         while (ciwsLaunchAudio.volume > 0)
         {
             ciwsLaunchAudio.volume -= Time.deltaTime;
-            if (IsDead)
-            {
-                anim.enabled = true;
-            }
             yield return null;
         }
     }
@@ -957,12 +956,12 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
                             }
                         }
                     }
-
-                    if (Model.Weapon2 != null && Model.Weapon2.IsFiring)
-                    {
-                        turret2.transform.right = Model.Weapon2.Forward.ToVector3Pos();
-                    }
                 }
+            }
+
+            if (Model.Weapon2 != null && Model.Weapon2.IsFiring)
+            {
+                turret2.transform.right = Model.Weapon2.Forward.ToVector3Pos();
             }
         }
     }
@@ -1134,7 +1133,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         // Destroyer-length ships select both weapons together.
         if (Model.PlayerCraftData.ShipLengthType == ShipLengthType.Destroyer)
         {
-            gameWorld.WeaponSelected(weaponToSelect, Model.Weapon2);    
+            gameWorld.WeaponSelected(Model.Weapon1, Model.Weapon2);    
         }
         else
         {

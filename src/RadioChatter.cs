@@ -65,7 +65,8 @@ public class RadioChatter : MonoBehaviour
         yield return new WaitForSeconds(fx.clip.length);
 
         // Only the latest phrase is tracked, so stopping only cuts off that one.
-        currentPhrase = AudioHelper.PlayRadioChatterPhrase();
+        var phrase = AudioHelper.PlayRadioChatterPhrase();
+        currentPhrase = phrase;
         if (currentPhrase == null)
         {
             yield break;
@@ -78,7 +79,11 @@ public class RadioChatter : MonoBehaviour
             yield break;
         }
 
-        currentPhrase = null;
+        // A later phrase that has taken the field keeps it, so StopRadioChatter can still stop it.
+        if (currentPhrase == phrase)
+        {
+            currentPhrase = null;
+        }
         var fx2 = AudioHelper.PlayRadioChatterFX();
         if (fx2 == null)
         {

@@ -34,8 +34,15 @@ public class ResolutionSelect : MonoBehaviour
 		// The panel is shown 100 units further along forward than the target.
 		transform.position = showPosition.position + (Vector3.forward * 100);
 
-		// Buttons are added on every Show and never removed here, so each opening adds another
-		// set.
+		// The buttons of an earlier opening are removed, so each opening shows one set.
+		foreach(Transform child in transform)
+		{
+			if(child.GetComponent<ResolutionButton>() != null)
+			{
+				Destroy(child.gameObject);
+			}
+		}
+
 		foreach(Resolution res in resolutions)
 		{
 			ResolutionButton resolutionButton = Instantiate(ButtonPrefab) as ResolutionButton;
@@ -105,10 +112,10 @@ public class ResolutionSelect : MonoBehaviour
 			return;
 		}
 
-		// Nothing is done when the size and fullscreen mode already match.
-		if(Screen.currentResolution.width == currentButton.Resolution.width)
+		// Nothing is done when the window size and fullscreen mode already match.
+		if(Screen.width == currentButton.Resolution.width)
 		{
-			if( Screen.currentResolution.height == currentButton.Resolution.height &&
+			if( Screen.height == currentButton.Resolution.height &&
 				Screen.fullScreen == fullscreenSelected)
 			{
 				return;

@@ -97,9 +97,9 @@ public class ShipTutorial : MonoBehaviour
             case ShipHelpPlacement.HIGH_ON_SCREEN:
                 return parent.up * heightPixels;
             case ShipHelpPlacement.LOW_ON_SCREEN:
-                return parent.up * -heightPixelsLower;
+                return parent.up * -heightPixels;
             case ShipHelpPlacement.LOWER_ON_SCREEN:
-                return parent.up*-heightPixels;
+                return parent.up*-heightPixelsLower;
             case ShipHelpPlacement.HIGHER_ON_SCREEN:
                 return parent.up * heightPixelsLower;
         }

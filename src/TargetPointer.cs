@@ -16,7 +16,7 @@ public class TargetPointer : PoolObject {
     /// Plays the removal animation rather than removing at once.
     /// </summary>
     public void Remove() {
-        if (animation != null || gameWorld.DEBUG_UIDisabled) {
+        if (animation != null) {
             animation.Play();
         }
     }

@@ -342,6 +342,15 @@ public class MenuJobTests
             Assert.False(Screen.fullScreen);
             Assert.True(PlayerPrefHelper.ResolutionSet);
 
+            // Opened again: one set of buttons; the desktop's size, 960 x 640 (the second button), in a window.
+            game.Run("click Resolution");
+            buttons = UnityEngine.Object.FindObjectsOfType(typeof(ResolutionButton)).Cast<ResolutionButton>().ToArray();
+            Assert.Equal(Screen.resolutions.Length, buttons.Length);
+            game.Run("click " + MissionJobTests.At(buttons[1].transform.position), "click ResolutionApply");
+            Assert.Equal(960, Screen.width);
+            Assert.False(Screen.fullScreen);
+            game.Run("click Resolution", "click 190 370", "click ResolutionApply");
+
             game.Restart();
             game.Run("wait 0.1");
             Assert.Equal(1280, Screen.width);

@@ -189,6 +189,16 @@ public class MissionJobTests
             Assert.Equal(100, GameWorld.Scores.Points);
             Assert.Contains("(20)", game.Run("show"));
 
+            // With the UI debug flag set, a hitting shot still ends its aim, and the next press aims again.
+            World.DEBUG_UIDisabled = true;
+            enemy = World.EnemyCrafts.First();
+            game.Run("press " + At(enemy.Model.GetLaunchPosition(World.currentWeapon).Value.ToVector3Pos()), "release");
+            Assert.Empty(World.currentAimPosition);
+            game.Run("press 600 400");
+            Assert.Single(World.currentAimPosition);
+            game.Run("release", "wait 3");
+            World.DEBUG_UIDisabled = false;
+
             // Three shots out of range in a row: the no-ammo sound, then the voice line and the reload hint.
             game.Run("press 10 320", "release", "press 10 320", "release");
             Assert.Contains("NoAmmo", Ears.Heard);
@@ -423,6 +433,20 @@ public class MissionJobTests
             Assert.False(save.IsLevelComplete("Level1Patrol"));
             Assert.Equal(0, save.GetShip(PlayerCraftType.Cyclone).CurrentXP);
             Assert.Equal(6, save.Stats.DamageReceived);
+        }
+
+        // The flagship sinks after the other ship, whose sinking has faded the CIWS launch sound out already.
+        using (var game = Mission("Level2Patrol", "Cyclone", "Armidale"))
+        {
+            var flagship = Ship(PlayerCraftType.Cyclone);
+            var other = Ship(PlayerCraftType.Armidale);
+            for (int i = 0; i < 60 && !flagship.IsDead; i++)
+            {
+                game.Run(World.IsPaused ? "click Sea" : "wait 1");
+            }
+            Assert.True(other.IsDead);
+            game.Run("wait 8");
+            Assert.True(flagship == null);
         }
     }
 

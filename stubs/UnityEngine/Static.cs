@@ -80,9 +80,10 @@ namespace UnityEngine
             }
         }
 
+        // As in Unity, a windowed player gets the desktop's resolution (the default screen size here).
         public static Resolution currentResolution
         {
-            get { return new Resolution { width = width, height = height }; }
+            get { return fullScreen ? new Resolution { width = width, height = height } : new Resolution { width = 960, height = 640 }; }
         }
 
         public static void SetResolution(int width, int height, bool fullscreen)
