@@ -45,7 +45,7 @@ public static class Program
 }
 
 /// <summary>
-/// Runs the commands of DESIGN.md §5 against the stand-in's frame loop. Every command that gives
+/// Runs the typed commands (README lists them) against the stand-in's frame loop. Every command that gives
 /// input runs one frame so the game sees it; wait runs frames for a time.
 /// </summary>
 public class Session

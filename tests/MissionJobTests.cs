@@ -49,7 +49,7 @@ class Ears : MonoBehaviour
 }
 
 /// <summary>
-/// The mission jobs of issue 7, each played as a user plays it: from Splash (Level1) or with the level's prefs
+/// The mission jobs, each played as a user plays it: from Splash (Level1) or with the level's prefs
 /// set as the menus write them, then clicks, drags, keys and waits.
 /// </summary>
 public class MissionJobTests
