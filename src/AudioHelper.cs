@@ -45,7 +45,7 @@ public class AudioHelper : MonoBehaviour
     private static List<AudioSource> voiceOverHeli = new List<AudioSource>();
     private static List<AudioSource> dialogue = new List<AudioSource>();
 
-    private static List<AudioSource> cwis = new List<AudioSource>();
+    private static List<AudioSource> ciws = new List<AudioSource>();
     private static List<AudioSource> enemyAppears = new List<AudioSource>();
     private static List<AudioSource> radioChatter = new List<AudioSource>();
     private static List<AudioSource> gunSelect = new List<AudioSource>();
@@ -262,7 +262,7 @@ public class AudioHelper : MonoBehaviour
         //Do not duck CIWS if they are causing the ducking. The whole point of the CIWS is to surpress other sounds
         if (duckingType != DuckingType.CIWS)
         {
-            DoDucking(cwis, duckIn);
+            DoDucking(ciws, duckIn);
         }
     }
 
@@ -307,7 +307,7 @@ public class AudioHelper : MonoBehaviour
     private static float GetDuckingMultiplier(List<AudioSource> list)
     {
         //We don't duck CIWS because CIWS is the cause of the ducking
-        if (list == cwis && currentDuckingType == DuckingType.CIWS)
+        if (list == ciws && currentDuckingType == DuckingType.CIWS)
         {
             return 1f;
         }
@@ -507,7 +507,7 @@ public class AudioHelper : MonoBehaviour
         // Ducking starts before the sound is created, so the CIWS source gets multiplier 1 and the
         // other sounds fade down.
         StartDucking(DuckingType.CIWS);
-        var source = PlayAudio(inGameAudio.CIWSFire, position, cwis);
+        var source = PlayAudio(inGameAudio.CIWSFire, position, ciws);
         if (source != null)
         {
             // Ducking ends only once the CIWS clip has finished. A null source means no clip, and
@@ -818,7 +818,7 @@ public class AudioHelper : MonoBehaviour
         PlayAudio(inGameAudio.HeliTakeoffVO, Vector3.zero, voiceOverHeli);
     }
 
-    public void PlayVOFlaghsipCritical()
+    public void PlayVOFlagshipCritical()
     {
         // A critical voice line is skipped while any female voice line is still playing.
         if (voiceOverFemale.Count > 0)

@@ -39,11 +39,11 @@ public class DeleteSlotButton : MonoBehaviour {
     }
 
     private static int pressCount;
-    private IEnumerator ShowPressToDelete(string stringtoShow)
+    private IEnumerator ShowPressToDelete(string stringToShow)
     {
         int currentPress = ++pressCount;
         this.PressToDelete.renderer.enabled = true;
-        this.PressToDelete.text = stringtoShow;
+        this.PressToDelete.text = stringToShow;
 
         yield return new WaitForSeconds(2);
 

@@ -86,7 +86,7 @@ public partial class GameWorldView : MonoBehaviour
 
 	private Vector3 worldMovement;
 
-	private float timeUntilSecondarytutorial = 15;
+	private float timeUntilSecondaryTutorial = 15;
 	private bool firstSecondaryTutorial = true;
 	public GameObject Review;
 	public StationaryCreator StationaryCreator;
@@ -477,7 +477,7 @@ public partial class GameWorldView : MonoBehaviour
         if (weapon == null || !weapon.WeaponData.IsDefenceGun())
             return;
 
-        UpdateCWISAimLine(this.GetSingleAimPosition(), weapon, true, cone);
+        UpdateCIWSAimLine(this.GetSingleAimPosition(), weapon, true, cone);
     }
 
 	private EnemyCraftView GetEnemyPrefab(IEnemyCraft enemy)
@@ -669,9 +669,9 @@ public partial class GameWorldView : MonoBehaviour
         // The countdown only runs while no secondary tutorial exists. The first tutorial stays
         // until removed; later ones destroy themselves after 5 s. Each one resets the countdown to
         // 30 s.
-        timeUntilSecondarytutorial -= Time.deltaTime;
+        timeUntilSecondaryTutorial -= Time.deltaTime;
 
-        if (timeUntilSecondarytutorial >= 0)
+        if (timeUntilSecondaryTutorial >= 0)
             return;
 
         currentSecondaryTutorial = UnityEngine.Object.Instantiate(SecondaryTutorialPrefab, GetSecondaryShip().transform.position, Quaternion.identity) as SecondaryShipTutorial; ;
@@ -684,12 +684,12 @@ public partial class GameWorldView : MonoBehaviour
 
     private void ResetSecondaryTutorialTime()
     {
-        this.timeUntilSecondarytutorial = 30;
+        this.timeUntilSecondaryTutorial = 30;
     }
 
     public void SecondaryTutorialRanOutOfTime()
     {
-        this.timeUntilSecondarytutorial = 30;
+        this.timeUntilSecondaryTutorial = 30;
     }
     private void UpdatePCInput()
     {
@@ -978,7 +978,7 @@ public partial class GameWorldView : MonoBehaviour
         if (aimLine == null)
         {
             if (weapon.WeaponData.IsDefenceGun())
-                UpdateCWISAimLine(this.GetSingleAimPosition(), currentWeapon, false, cone);
+                UpdateCIWSAimLine(this.GetSingleAimPosition(), currentWeapon, false, cone);
             return;
         }
 
@@ -986,7 +986,7 @@ public partial class GameWorldView : MonoBehaviour
 
         if (weapon.WeaponData.IsDefenceGun())
         {
-            UpdateCWISAimLine(this.GetSingleAimPosition(), currentWeapon, false, cone);
+            UpdateCIWSAimLine(this.GetSingleAimPosition(), currentWeapon, false, cone);
         }
         else
         {
@@ -1006,7 +1006,7 @@ public partial class GameWorldView : MonoBehaviour
         cone.image.renderer.material.color = colorToUpdate;
 	}
     
-    private void UpdateCWISAimLine(Vector3? currentAimPosition, IPlayerWeapon weapon, bool forceUpdate, DamageCone cone)
+    private void UpdateCIWSAimLine(Vector3? currentAimPosition, IPlayerWeapon weapon, bool forceUpdate, DamageCone cone)
     {	
         if(currentAimPosition == null && !forceUpdate)
             return;
@@ -1185,11 +1185,11 @@ public partial class GameWorldView : MonoBehaviour
 
     private void UpdateWorldMovement()
     {
-        var worldMovementnt = world.WorldObjects.WorldMovement;
-        if (worldMovementnt == null)
+        var modelWorldMovement = world.WorldObjects.WorldMovement;
+        if (modelWorldMovement == null)
             worldMovement = Vector3.zero;
         else
-            worldMovement = VectorHelpers.ToVector3Pos(worldMovementnt);
+            worldMovement = VectorHelpers.ToVector3Pos(modelWorldMovement);
     }
 
     private void UpdatePositions()
@@ -1413,7 +1413,7 @@ public partial class GameWorldView : MonoBehaviour
         SetPlayerMovingWeapon(false);
 
         // After each shot the selection goes back to the primary ship's weapons.
-        UpdateSelecetedWeapon(result);
+        UpdateSelectedWeapon(result);
     }
 
 	private void WeaponFired(IPlayerWeapon currentWeapon)
@@ -1432,21 +1432,21 @@ public partial class GameWorldView : MonoBehaviour
 
     private Vector3 GetOffsetFromOrientation()
     {
-        int moveAmounnt = 75;
+        int moveAmount = 75;
         switch(Input.deviceOrientation)
         {
             case DeviceOrientation.LandscapeLeft:
-                return new Vector3(0, -moveAmounnt, 0);
+                return new Vector3(0, -moveAmount, 0);
             case DeviceOrientation.Portrait:
-                return new Vector3(moveAmounnt, 0, 0);
+                return new Vector3(moveAmount, 0, 0);
             case DeviceOrientation.PortraitUpsideDown:
-                return new Vector3(-moveAmounnt, 0, 0);
+                return new Vector3(-moveAmount, 0, 0);
             default:
-                return new Vector3(0, moveAmounnt, 0);
+                return new Vector3(0, moveAmount, 0);
         }
     }
 
-	private void UpdateSelecetedWeapon(FireAtPositionResult result)
+	private void UpdateSelectedWeapon(FireAtPositionResult result)
     {
 		if(currentWeapon == GetPrimaryWeapon())
 			return;

@@ -75,7 +75,7 @@ public class GoToPositionButton : MonoBehaviour {
         if (mainMenuCamera.CurrentPositionIndex != ThisPosition)
             return;
 
-        TurnOffHiglight();
+        TurnOffHighlight();
 
 
         if (this.Clip != MainMenuClip.None)
@@ -95,7 +95,7 @@ public class GoToPositionButton : MonoBehaviour {
         }
     }
 
-    private void TurnOffHiglight()
+    private void TurnOffHighlight()
     {
         if (dontHighlight)
             return;

@@ -432,10 +432,10 @@ public class MainMenuCamera : MonoBehaviour
 		transform.position = Positions[position + 7].transform.position;
 		SetOverlayPos(position);
 
-		StartCoroutine(SleepThenToGoPosition(position, .5f));
+		StartCoroutine(SleepThenGoToPosition(position, .5f));
 	}
 
-	private IEnumerator SleepThenToGoPosition(int position, float seconds)
+	private IEnumerator SleepThenGoToPosition(int position, float seconds)
 	{
 		yield return new WaitForSeconds(seconds);
 

@@ -674,7 +674,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         // Turret positions are set again once, after the first model update, to z -31.
         if (firstUpdate)
         {
-            UpdateturretPositions();
+            UpdateTurretPositions();
             firstUpdate = false;
         }
     }
@@ -694,7 +694,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         }
     }
 
-    private void UpdateturretPositions()
+    private void UpdateTurretPositions()
     {
         if (Model.Weapon1 != null && turret1 != null)
         {
@@ -1087,7 +1087,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 		{
             if (gameWorld.GetPrimaryShip() == this)
             {
-                gameWorld.audioHelper.PlayVOFlaghsipCritical();
+                gameWorld.audioHelper.PlayVOFlagshipCritical();
             }
             else
             {
@@ -1326,7 +1326,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         return Model.Weapon2;
     }
 	
-	private int electicityCount = 0;
+	private int electricityCount = 0;
 	private void HitByEMP()
 	{
 		StartCoroutine(HitByEmpRoutine());
@@ -1338,11 +1338,11 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 	IEnumerator HitByEmpRoutine()
 	{
 		electricity.active = true;
-		int empCount = ++electicityCount;
+		int empCount = ++electricityCount;
 		yield return new WaitForSeconds(5.0f);
-		// A later hit has raised electicityCount, so this older routine leaves the effect running
+		// A later hit has raised electricityCount, so this older routine leaves the effect running
 		// for that hit.
-		if(empCount == electicityCount)
+		if(empCount == electricityCount)
 		{
 			electricity.active = false;
 		}

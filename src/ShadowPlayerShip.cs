@@ -42,7 +42,7 @@ public class ShadowPlayerShip : MonoBehaviour
     /// Random walk pulled back to the centre by 5 percent of the offset each call; only takes
     /// effect if something calls it.
     /// </summary>
-    void UpateRandomPosition(float deltaTime)
+    void UpdateRandomPosition(float deltaTime)
     {
         float velocity = deltaTime * 3;
 
