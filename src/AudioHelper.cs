@@ -167,14 +167,14 @@ public class AudioHelper : MonoBehaviour
         {
             // Low quality keeps 1 sound per category and medium keeps 3. Gun shots are always
             // capped at 2 and selection sounds at 1.
-            var num = QualityHelper.IsLowQuality() ? 1 : 3;
-            FadeOutOldSounds(missileShots, num);
+            var maxSounds = QualityHelper.IsLowQuality() ? 1 : 3;
+            FadeOutOldSounds(missileShots, maxSounds);
             FadeOutOldSounds(gunShots, 2);
-            FadeOutOldSounds(enemyWeaponShots, num);
-            FadeOutOldSounds(explosions, num);
-            FadeOutOldSounds(enemyAppears, num);
+            FadeOutOldSounds(enemyWeaponShots, maxSounds);
+            FadeOutOldSounds(explosions, maxSounds);
+            FadeOutOldSounds(enemyAppears, maxSounds);
             FadeOutOldSounds(gunSelect, 1);
-            FadeOutOldSounds(jetScreamCrash, num);
+            FadeOutOldSounds(jetScreamCrash, maxSounds);
         }
     }
 
@@ -986,8 +986,8 @@ public class AudioHelper : MonoBehaviour
         yield return new WaitForSeconds(Random.Range(.25f, .5f));
 
         // The integer range excludes its upper bound, so the alarm repeats 3 to 5 times.
-        var alarms = Random.Range(3, 6);
-        var source = PlayAudio(inGameAudio.Alarms, Vector3.zero, gameObject, alarms, null);
+        var alarmRepeats = Random.Range(3, 6);
+        var source = PlayAudio(inGameAudio.Alarms, Vector3.zero, gameObject, alarmRepeats, null);
         if (source == null)
         {
             alarmPlaying = false;
@@ -996,7 +996,7 @@ public class AudioHelper : MonoBehaviour
 
         // Total alarm time, for example 3 repeats of a 1.5 s clip gives 4.5 s. The flag stays set
         // until then.
-        var length = source.clip.length * alarms;
+        var length = source.clip.length * alarmRepeats;
         var timeUntilScreams = Random.Range(0f, 1f);
 
         yield return new WaitForSeconds(timeUntilScreams);
@@ -1080,7 +1080,7 @@ public class AudioHelper : MonoBehaviour
     }
 
     private static AudioSource PlayAudio(AudioClip clip, Vector3 position, GameObject parent, SoundType soundType,
-                                         int numTimes, List<AudioSource> list, bool loop)
+                                         int numTimes, List<AudioSource> playingList, bool loop)
     {
         // A null clip plays nothing and creates no holder, so nothing is added to the tracking
         // lists.
@@ -1097,7 +1097,7 @@ public class AudioHelper : MonoBehaviour
         // The ducking multiplier is read once, when the sound is created. A sound started while
         // ducking is on begins at half volume. A ducking fade that starts later treats that halved
         // volume as its starting level.
-        var volumeMod = GetDuckingMultiplier(list);
+        var volumeMod = GetDuckingMultiplier(playingList);
         source.volume = GetVolume(soundType) * volumeMod;
         source.pitch = GetPitch(soundType);
         // Linear rolloff to 2000 units keeps far-off sounds audible across the battle area.
@@ -1118,11 +1118,11 @@ public class AudioHelper : MonoBehaviour
         }
         // Tracked sounds count towards NumSounds. RemoveFromListOnDeath is given the list so the
         // entry goes away with the holder.
-        if (list != null)
+        if (playingList != null)
         {
-            list.Add(source);
+            playingList.Add(source);
             var removeComponent = holder.AddComponent<RemoveFromListOnDeath>();
-            removeComponent.SetList(source, list);
+            removeComponent.SetList(source, playingList);
         }
         // With a parent, the position becomes an offset local to the parent rather than a world
         // position. Callers pass Vector3.zero so the sound sits on the object.

@@ -705,13 +705,13 @@ public partial class GameWorldView : MonoBehaviour
 
     private void SelectOtherShip()
     {
-        var currentWeapon = SelectedWeapon().Parent;
+        var currentShip = SelectedWeapon().Parent;
         var primaryShip = GetPrimaryShip();
         var secondaryShip = GetSecondaryShip();
 		
         if(secondaryShip == null)
         	return;
-        var shipToSelect = currentWeapon == primaryShip.Model ? secondaryShip : primaryShip;
+        var shipToSelect = currentShip == primaryShip.Model ? secondaryShip : primaryShip;
         SelectWeaponOfShip(shipToSelect);
     }
 
@@ -726,13 +726,13 @@ public partial class GameWorldView : MonoBehaviour
 	private void UpdateAimLines()
     {
 		// With no aims, both cones only get their reload colour.
-		if(currentAimPosition == null || currentAimPosition.Count == 0)
+		if(currentAims == null || currentAims.Count == 0)
 		{
 			UpdateDamageConeColor(DamageCone);
             UpdateDamageConeColor(DamageCone2);
 		}
 
-		foreach (var currentAim in currentAimPosition)
+		foreach (var currentAim in currentAims)
         {
 			var aimLine = currentAim.AimLine;
 			var aimLine2 = currentAim.AimLine2;
@@ -972,8 +972,8 @@ public partial class GameWorldView : MonoBehaviour
 
     private void UpdateAimLine(Vector3 aimPosition, float deltaTime, Transform aimLine, TargetPointer targetPointer, IPlayerWeapon weapon, float angle, bool weapon2)
     {
-        var secondaryShip = GetSecondaryShip() != null && weapon.Parent == GetSecondaryShip().Model;
-        DamageCone cone = secondaryShip ? DamageCone2 : DamageCone;
+        var isSecondaryShipWeapon = GetSecondaryShip() != null && weapon.Parent == GetSecondaryShip().Model;
+        DamageCone cone = isSecondaryShipWeapon ? DamageCone2 : DamageCone;
 
         if (aimLine == null)
         {
@@ -1006,9 +1006,9 @@ public partial class GameWorldView : MonoBehaviour
         cone.image.renderer.material.color = colorToUpdate;
 	}
     
-    private void UpdateCIWSAimLine(Vector3? currentAimPosition, IPlayerWeapon weapon, bool forceUpdate, DamageCone cone)
+    private void UpdateCIWSAimLine(Vector3? aimPosition, IPlayerWeapon weapon, bool forceUpdate, DamageCone cone)
     {	
-        if(currentAimPosition == null && !forceUpdate)
+        if(aimPosition == null && !forceUpdate)
             return;
 		
         // All aim geometry is placed at z = -300 so lines, cones and pointers share one plane.
@@ -1018,7 +1018,7 @@ public partial class GameWorldView : MonoBehaviour
 		
         // With no aim, the weapon's forward is used, and only a forced update gets here with no
         // aim.
-        var direction = currentAimPosition == null ? weapon.Forward : VectorHelpers.ToVector2Pos(currentAimPosition.Value);
+        var direction = aimPosition == null ? weapon.Forward : VectorHelpers.ToVector2Pos(aimPosition.Value);
         if(!forceUpdate && currentWeapon.CanFire(direction) != FireAtPositionResult.CanHitTarget)
             return;
 		
@@ -1029,13 +1029,13 @@ public partial class GameWorldView : MonoBehaviour
     }
 
 
-    public List<AimInfo> currentAimPosition = new List<AimInfo>();
+    public List<AimInfo> currentAims = new List<AimInfo>();
 
     private Vector3? GetSingleAimPosition()
     {
         // Only the first active aim counts as the single aim position. It is null when nobody is
         // aiming.
-        return this.currentAimPosition.Count > 0 ? (Vector3?) this.currentAimPosition[0].Position : null;
+        return this.currentAims.Count > 0 ? (Vector3?) this.currentAims[0].Position : null;
     }
     public Vector2 GetTurretDirection(IPlayerWeapon weapon)
     {
@@ -1095,10 +1095,10 @@ public partial class GameWorldView : MonoBehaviour
     }
 
 
-    private void UpdateRegularAimLine(Vector3 currentAimPosition, LineRenderer lineRenderer, TargetPointer targetPointer, IPlayerWeapon weapon, float angle, bool weapon2)
+    private void UpdateRegularAimLine(Vector3 aimPosition, LineRenderer lineRenderer, TargetPointer targetPointer, IPlayerWeapon weapon, float angle, bool weapon2)
     {
        
-        Vector3 posToMoveTo = new Vector3(currentAimPosition.x, currentAimPosition.y, -300);
+        Vector3 posToMoveTo = new Vector3(aimPosition.x, aimPosition.y, -300);
         Vector3 startPosition = VectorHelpers.ToVector3Pos(weapon.Position, -300);
 
         var diff = posToMoveTo - startPosition;
@@ -1133,13 +1133,13 @@ public partial class GameWorldView : MonoBehaviour
 			targetPointer.GetComponent<SetRenderQueue>().UpdateRenderQueue();
 		}
         Color availableColor = new Color(1.0f, 1.0f, 1.0f, 0.75f);
-        Color canHitTargetColor = new Color(1.0f, 0.0f, 0.0f, 0.75f);
+        Color cannotHitTargetColor = new Color(1.0f, 0.0f, 0.0f, 0.75f);
 
-		Vector2 currentAimPos = VectorHelpers.ToVector2Pos(currentAimPosition);
+		Vector2 currentAimPos = VectorHelpers.ToVector2Pos(aimPosition);
 	    FireAtPositionResult canFire = weapon.CanFire(currentAimPos);
 	    // White means the shot can land, and a showing gun aim line also gives white. Red means it
 	    // cannot land.
-	    Color colorToUpdate = canFire == FireAtPositionResult.CanHitTarget || showingGunAimline ? availableColor : canHitTargetColor;
+	    Color colorToUpdate = canFire == FireAtPositionResult.CanHitTarget || showingGunAimline ? availableColor : cannotHitTargetColor;
 
 
         lineRenderer.SetColors(colorToUpdate, colorToUpdate);
@@ -1214,7 +1214,7 @@ public partial class GameWorldView : MonoBehaviour
     {
         // A second press from an input that is already aiming is ignored, so one finger never has
         // two aim lines.
-        foreach(var currentAimCheck in this.currentAimPosition)
+        foreach(var currentAimCheck in this.currentAims)
         {
             if (currentAimCheck.inputID == clickInfo.inputID)
                 return;
@@ -1251,7 +1251,7 @@ public partial class GameWorldView : MonoBehaviour
 		var aimLineLeft = extraAimLine ? InstantiateFromPool(AimLineSidePrefab) as AimLine : null;
 		var aimLineRight = extraAimLine ? InstantiateFromPool(AimLineSidePrefab) as AimLine : null;
 		
-        currentAimPosition.Add(new AimInfo() 
+        currentAims.Add(new AimInfo() 
         { 
             Position = clickInfo.position, 
             inputID = clickInfo.inputID,
@@ -1319,7 +1319,7 @@ public partial class GameWorldView : MonoBehaviour
 
     private AimInfo GetAimInfo(int inputID)
     {
-        foreach(var currentAimPos in currentAimPosition)
+        foreach(var currentAimPos in currentAims)
         {
             if (currentAimPos.inputID != inputID)
                 continue;
@@ -1400,15 +1400,15 @@ public partial class GameWorldView : MonoBehaviour
         {
             var direction = weaponToUse.Forward;
             direction.Normalize();
-			var secondaryShip = GetSecondaryShip() != null && weaponToUse.Parent == GetSecondaryShip().Model;
-			DamageCone cone = secondaryShip ? DamageCone2 : DamageCone;
+			var isSecondaryShipWeapon = GetSecondaryShip() != null && weaponToUse.Parent == GetSecondaryShip().Model;
+			DamageCone cone = isSecondaryShipWeapon ? DamageCone2 : DamageCone;
 
             UpdateDamageCone(direction, weaponToUse, cone);      
         }
         // The aim info is finished and removed here. Without this, its lines stay on screen and
         // later presses from the same input would be ignored.
         aimInfo.Finished();
-        this.currentAimPosition.Remove(aimInfo);
+        this.currentAims.Remove(aimInfo);
         
         SetPlayerMovingWeapon(false);
 
@@ -1491,10 +1491,10 @@ public partial class GameWorldView : MonoBehaviour
 	
 	public PlayerCraftView GetSecondaryShip()
 	{
-		var primaryShip = world.GetSecondaryShip();
+		var secondaryShip = world.GetSecondaryShip();
 		foreach (var playerCraft in PlayerCrafts)
 		{
-        	if(playerCraft.Model != primaryShip)
+        	if(playerCraft.Model != secondaryShip)
 	            continue;
 			
 			return playerCraft;
@@ -1898,11 +1898,11 @@ public partial class GameWorldView : MonoBehaviour
 
     internal void PlayNoAmmo(Vector3 position)
     {
-        var noAmmoPrefab = this.InstantiateFromPool(NoAmmoPrefab, position, Quaternion.identity);
-        noAmmoPrefab.renderer.enabled = true;
-        if (noAmmoPrefab.animation != null)
+        var noAmmoMarker = this.InstantiateFromPool(NoAmmoPrefab, position, Quaternion.identity);
+        noAmmoMarker.renderer.enabled = true;
+        if (noAmmoMarker.animation != null)
         {
-            noAmmoPrefab.animation.Play();
+            noAmmoMarker.animation.Play();
         }
     }
 

@@ -24,15 +24,15 @@ public class MainMenuAudioHelper : MonoBehaviour
         if (clip == null)
             return null;
 
-        GameObject audio = new GameObject("One shot audio!");
+        GameObject audioObject = new GameObject("One shot audio!");
 
-        AudioSource audioSource = audio.AddComponent<AudioSource>();
+        AudioSource audioSource = audioObject.AddComponent<AudioSource>();
 
         audioSource.clip = clip;
 
         audioSource.Play();
 
-        Destroy(audio, clip.length);
+        Destroy(audioObject, clip.length);
 
         return audioSource;
     }

@@ -47,24 +47,24 @@ public class Medals : MonoBehaviour
 
 		// Both texts share one argument list; each string picks alternate indices, even ones here
 		// and odd ones below, so the two columns split the stats.
-		string str = "Missions Complete: {0}" + Environment.NewLine +
+		string leftColumnFormat = "Missions Complete: {0}" + Environment.NewLine +
 		"Ships Used: {2}" + Environment.NewLine + 
 		"Aircraft Destroyed: {4}" + Environment.NewLine + 
 		"Subs Destroyed: {6}" + Environment.NewLine + 
 		"Missiles Fired: {8}" + Environment.NewLine + 
 		"Torpedos Destroyed: {10}";
 		
-		string str2 = "Intact Missions Complete: {1}" + Environment.NewLine +
+		string rightColumnFormat = "Intact Missions Complete: {1}" + Environment.NewLine +
 		"Missiles Destroyed: {3}" + Environment.NewLine +
 		"Ships/Boats Destroyed: {5} " + Environment.NewLine + 
 		"Land Destroyed: {7}" + Environment.NewLine +
 		"Damage Received: {9}";
 
-		InfoText.text = string.Format(str, stats.MissionsComplete.Count, stats.MissionsCompleteIntact.Count, 
+		InfoText.text = string.Format(leftColumnFormat, stats.MissionsComplete.Count, stats.MissionsCompleteIntact.Count, 
 		stats.UniqueShipsUsed(), stats.MissilesDestroyed, stats.AircraftDestroyed, stats.ShipsDestroyed,
 		stats.SubmergedDestroyed, stats.LandDestroyed, stats.MissilesFired, stats.DamageReceived, stats.TorpedosDestroyed);
 
-		InfoText2.text = string.Format(str2, stats.MissionsComplete.Count, stats.MissionsCompleteIntact.Count, 
+		InfoText2.text = string.Format(rightColumnFormat, stats.MissionsComplete.Count, stats.MissionsCompleteIntact.Count, 
 		stats.UniqueShipsUsed(), stats.MissilesDestroyed, stats.AircraftDestroyed, stats.ShipsDestroyed,
 		stats.SubmergedDestroyed, stats.LandDestroyed, stats.MissilesFired, stats.DamageReceived, stats.TorpedosDestroyed);
 

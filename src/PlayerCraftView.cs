@@ -282,22 +282,22 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 
         // The second turret is used only when the image has a Turret2Image and this craft type has
         // a material for it. Weapon2 must then be non-null.
-        var t2 = image.transform.FindChild("Turret2Image");
-        var turrMaterial = gameWorld.GetTurret2Material(Model.PlayerCraftType);
-        if (t2 != null && turrMaterial != null)
+        var turret2Image = image.transform.FindChild("Turret2Image");
+        var turret2Material = gameWorld.GetTurret2Material(Model.PlayerCraftType);
+        if (turret2Image != null && turret2Material != null)
         {
-            turret2 = t2.gameObject;
+            turret2 = turret2Image.gameObject;
             turret2.transform.position = Model.Weapon2.Position.ToVector3Pos(-30.0f);
             turret2.transform.transform.right = (-Model.Forward).ToVector3(0);
-            turret2.renderer.material = turrMaterial;
+            turret2.renderer.material = turret2Material;
             float size = Model.Weapon2.GetWeaponScale();
             turret2.transform.localScale = new Vector3(size / image.localScale.x, size / image.localScale.y, 1);
             Model.Weapon2.AddOnCIWSFiredListener(OnCIWSFired);
             Model.Weapon2.AddOnCIWSAbouttoFireListeners(OnCIWSAboutToFire);
         }
-        else if (t2 != null)
+        else if (turret2Image != null)
         {
-            t2.renderer.enabled = false;
+            turret2Image.renderer.enabled = false;
         }
 
         if (Model.Weapon2 != null && selected2 != null)
@@ -399,8 +399,8 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
     {
         gameWorld.PlayerCraftDied(this);
         gameWorld.audioHelper.PlayVOAbandonShip();
-        var particle = (PlayerExplosions)Instantiate(PlayerExplosionsPrefab, transform.position, Quaternion.identity);
-        particle.Init(this);
+        var explosions = (PlayerExplosions)Instantiate(PlayerExplosionsPrefab, transform.position, Quaternion.identity);
+        explosions.Init(this);
         IsDead = true;
         StartCoroutine (KillIt());
 
@@ -551,10 +551,10 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         StartCoroutine(HideTutorial(shipTutorial));
     }
     
-    IEnumerator HideTutorial(ShipTutorial shipTutorial1)
+    IEnumerator HideTutorial(ShipTutorial shipTutorial)
     {
         yield return new WaitForSeconds(5.0f);
-        Destroy(shipTutorial1.gameObject);
+        Destroy(shipTutorial.gameObject);
     }
 	
 	
@@ -889,7 +889,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
     private void UpdateTurret()
     {
         // Only the first aim position is used for aiming the turrets.
-        Vector3? aimPosition = gameWorld.currentAimPosition.Count > 0 ? (Vector3?)gameWorld.currentAimPosition[0].Position : null;
+        Vector3? aimPosition = gameWorld.currentAims.Count > 0 ? (Vector3?)gameWorld.currentAims[0].Position : null;
 
         if (turret1 != null)
         {
@@ -1057,7 +1057,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 		damageSmokes.Add(smoke);
 	}
 	
-	private void ThisDamaged(IGameObject gameObject, int amount, Vector2? damageOrigin)
+	private void ThisDamaged(IGameObject damagedObject, int amount, Vector2? damageOrigin)
 	{
         gameWorld.FriendlyDamaged( this.gameObject,HitPoints - amount, Model.PlayerCraftPosition == PlayerCraftPosition.Escort );
 		
@@ -1262,11 +1262,11 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 
     }
 
-	IEnumerator Fire50Cal(GameObject ciws, IEnemy enemy)
+	IEnumerator Fire50Cal(GameObject gun, IEnemy enemy)
 	{
-		AudioHelper.Play50CalLaunch(ciws.transform.position);
+		AudioHelper.Play50CalLaunch(gun.transform.position);
 		
-		ParticleEmitter particle = ciws.particleEmitter;
+		ParticleEmitter particle = gun.particleEmitter;
 		if(particle == null)
 		{
 			yield break;
@@ -1281,7 +1281,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 		ciwsTarget = this.gameWorld.GetEnemy(enemy);
 		ciwsFiring = true;
 
-        currentCIWSForward = ciws.transform.up;
+        currentCIWSForward = gun.transform.up;
 		particle.emit = true;
 		yield return new WaitForSeconds(1.0f);
 		
@@ -1291,10 +1291,10 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 		
 	}
 
-    IEnumerator FireCIWS(GameObject ciws, IEnemy enemy)
+    IEnumerator FireCIWS(GameObject gun, IEnemy enemy)
     {
-        gameWorld.audioHelper.PlayCIWSFire(ciws.transform.position);
-        ParticleEmitter particle = ciws.particleEmitter;
+        gameWorld.audioHelper.PlayCIWSFire(gun.transform.position);
+        ParticleEmitter particle = gun.particleEmitter;
         if (particle == null)
         {
             yield break;
@@ -1305,7 +1305,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         ciwsFiring = true;
 
         particle.emit = true;
-        currentCIWSForward = ciws.transform.up;
+        currentCIWSForward = gun.transform.up;
         yield return new WaitForSeconds(1.0f);
 		
 		ciwsTarget = null;

@@ -25,11 +25,11 @@ public class PlayerExplosions : MonoBehaviour
     {
         // Integer halving truncates, so a bounds width of 45 gives an offset range of plus or
         // minus 22.
-        int offsetXLeft = playerCraft.Model.Bounds.X / 2;
-        int offsetYLeft = playerCraft.Model.Bounds.Y / 2;
+        int halfWidth = playerCraft.Model.Bounds.X / 2;
+        int halfHeight = playerCraft.Model.Bounds.Y / 2;
         for (int i = 0; i < 20; i++)
         {
-            Instantiate(Explosion, transform.position + GetRandomPos(offsetXLeft, offsetYLeft), Quaternion.identity);
+            Instantiate(Explosion, transform.position + GetRandomPos(halfWidth, halfHeight), Quaternion.identity);
             yield return new WaitForSeconds(UnityEngine.Random.Range(0.2f, 0.4f));
         }
     }

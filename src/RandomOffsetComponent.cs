@@ -52,8 +52,8 @@ public class RandomOffsetComponent
     /// <summary>
     /// Adds a direct push on top of the wander; the wander then drifts back toward its target.
     /// </summary>
-    internal void AddDamage(Vector3 vec3)
+    internal void AddDamage(Vector3 offset)
     {
-        currentPositionOffset += vec3;
+        currentPositionOffset += offset;
     }
 }

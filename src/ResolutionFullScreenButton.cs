@@ -20,9 +20,9 @@ public class ResolutionFullScreenButton : MonoBehaviour
 	public Material NormalMaterial;
 	public Material SelectedMaterial;
 
-	internal void Selected(bool Yes)
+	internal void Selected(bool isSelected)
 	{
 		// Highlighted when this button's answer is the current one.
-		renderer.material = Yes ? SelectedMaterial : NormalMaterial;
+		renderer.material = isSelected ? SelectedMaterial : NormalMaterial;
 	}
 }

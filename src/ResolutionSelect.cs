@@ -139,10 +139,10 @@ public class ResolutionSelect : MonoBehaviour
 		Screen.SetResolution(width, height, fullscreen);
 	}
 
-	internal void FullScreenSelected(bool Yes)
+	internal void FullScreenSelected(bool fullScreen)
 	{
-		fullscreenSelected = Yes;
-		YesButton.Selected(Yes);
-		NoButton.Selected(!Yes);
+		fullscreenSelected = fullScreen;
+		YesButton.Selected(fullScreen);
+		NoButton.Selected(!fullScreen);
 	}
 }

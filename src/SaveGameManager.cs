@@ -134,9 +134,9 @@ public class SaveGameManager : MonoBehaviour
         return newSaveGame;
     }
 
-    private void SaveGame(BattleGroupModel.SaveGame newSaveGame, int slotNumber)
+    private void SaveGame(BattleGroupModel.SaveGame saveGame, int slotNumber)
     {
-        string serialized = Serializer.Serialize(newSaveGame);
+        string serialized = Serializer.Serialize(saveGame);
         PlayerPrefHelper.SetSaveGameString(slotNumber, serialized);
         // Progress is stored with the save so slot menus can show it without deserializing every
         // slot.
@@ -145,14 +145,14 @@ public class SaveGameManager : MonoBehaviour
 
     internal int LevelCompleted(string levelName, int percent, BattleGroupModel.PlayerCraftType ship1, BattleGroupModel.PlayerCraftType ship2, BattleGroupModel.GameplayStats stats, bool won)
     {
-        int converted = 0;
+        int xpEarned = 0;
         if (won)
         {
             var medalsUnlocked = new List<BattleGroupModel.Medal>();
             // Only a win records the level and can unlock medals; a loss only adds the stats.
             stats.LevelCompleted(levelName, stats.DamageReceived, ship1, ship2);
             CurrentSaveGame.Stats.AddStats(stats);
-            converted = CurrentSaveGame.LevelCompleted(
+            xpEarned = CurrentSaveGame.LevelCompleted(
                                                     levelName,
                                                     percent,
                                                     ship1,
@@ -177,7 +177,7 @@ public class SaveGameManager : MonoBehaviour
         // currentSaveGame is set here because the CurrentSaveGame accesses above load it when it
         // is null.
         SaveGame(currentSaveGame, currentSlot);
-        return converted;
+        return xpEarned;
     }
 
     internal void DeleteSaveGame(int slotNumber)

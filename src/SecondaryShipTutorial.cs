@@ -71,8 +71,8 @@ public class SecondaryShipTutorial : MonoBehaviour
         UpdateVerticalPos();
 
         // With no aim positions the shoot state is false; only the first aim point is checked.
-        var fireResult = gameWorld.currentAimPosition.Count <= 0 ? false : ( Parent.GetWeapon1().CanFire(gameWorld.currentAimPosition[0].Position.ToVector2Pos()) == FireAtPositionResult.CanHitTarget);
-        var shouldUseShootMaterial = Parent.GetWeapon1() == gameWorld.currentWeapon && fireResult;
+        var canHitAimPoint = gameWorld.currentAims.Count <= 0 ? false : ( Parent.GetWeapon1().CanFire(gameWorld.currentAims[0].Position.ToVector2Pos()) == FireAtPositionResult.CanHitTarget);
+        var shouldUseShootMaterial = Parent.GetWeapon1() == gameWorld.currentWeapon && canHitAimPoint;
 
         if (shouldUseShootMaterial)
 	    {

@@ -16,12 +16,12 @@ public class SetEmitterVelocity : PoolObject
     {
         base.Init();
 
-        var GameWorld = GameWorldView.GameWorldStatic;
+        var gameWorldView = GameWorldView.GameWorldStatic;
         foreach (var emitter in this.ParticleEmitters)
         {
             // Negating the ship velocity makes particles keep still relative to the world while
             // the view follows the ship.
-            emitter.localVelocity = -GameWorld.GetPlayerShipVelocity();
+            emitter.localVelocity = -gameWorldView.GetPlayerShipVelocity();
         }
 
         StartCoroutine(RemoveAfter(LifeTime));

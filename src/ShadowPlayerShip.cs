@@ -26,10 +26,10 @@ public class ShadowPlayerShip : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-	    UpdateTest();
+	    UpdateTransform();
 	}
 
-    void UpdateTest()
+    void UpdateTransform()
     {
         var eulerAngle = transform.parent.transform.rotation.eulerAngles;
 
@@ -51,16 +51,16 @@ public class ShadowPlayerShip : MonoBehaviour
 
         randomPositionOffset += randomVelocity * deltaTime;
 
-        int MAX_SPEED = 7;
+        int MAX_OFFSET = 7;
         
         // The offset is capped at length 7, and velocity is cut to a tenth so it does not press
         // against the cap.
-        if ( randomPositionOffset.magnitude > MAX_SPEED )
+        if ( randomPositionOffset.magnitude > MAX_OFFSET )
         {
             randomVelocity *= 0.1f;
 
             randomPositionOffset.Normalize();
-            randomPositionOffset *= MAX_SPEED;
+            randomPositionOffset *= MAX_OFFSET;
         
         }
     }

@@ -68,10 +68,10 @@ public class ShipSelectButton : MonoBehaviour
 
 		var currentLevel = mainMenuCamera.CurrentLevel;
 		// On these early levels every secondary ship is disabled, whatever is unlocked.
-		var onLevel1 = (currentLevel.ToLower() == "level1" || currentLevel.ToLower() == "level1patrol" || currentLevel.ToLower() == "level2") && !primary;
+		var secondaryOnSingleShipLevel = (currentLevel.ToLower() == "level1" || currentLevel.ToLower() == "level1patrol" || currentLevel.ToLower() == "level2") && !primary;
 		var isShipUnlocked = SaveGameManager.Instance.CurrentSaveGame.IsShipUnlocked(PlayerCraftType);
 
-		Disabled = onLevel1 || !isShipUnlocked;
+		Disabled = secondaryOnSingleShipLevel || !isShipUnlocked;
 		// Selection is refreshed before the debug override, so a debug-unlocked ship can still be
 		// selected here.
 		UpdateSelected(false);
@@ -113,9 +113,9 @@ public class ShipSelectButton : MonoBehaviour
 		if (flashImage.animation == null) return;
 
 		var shouldPurchase = !SaveGameManager.Instance.CurrentSaveGame.IsShipPurchased(PlayerCraftType) && !Disabled;
-		var isAbilityUnlockable = ShipInfoScreen.IsAbilityUnlockable(PlayerCraftType) || shouldPurchase;
+		var shouldFlash = ShipInfoScreen.IsAbilityUnlockable(PlayerCraftType) || shouldPurchase;
 			
-		if (isAbilityUnlockable) 
+		if (shouldFlash) 
 			flashImage.animation.Play(); 
 		else 
 			flashImage.animation.Stop();
@@ -129,7 +129,7 @@ public class ShipSelectButton : MonoBehaviour
 		pos.z = zOffset;
 		flashImage.transform.localPosition = pos;
 
-		flashImage.renderer.enabled = isAbilityUnlockable;
+		flashImage.renderer.enabled = shouldFlash;
 	}
 
 
@@ -199,10 +199,10 @@ public class ShipSelectButton : MonoBehaviour
 
 	public void DoSelect(bool selected, bool updateState)
 	{
-		var isPurchased = SaveGameManager.Instance.CurrentSaveGame.IsShipPurchased(PlayerCraftType) && !Disabled;
+		var canSelect = SaveGameManager.Instance.CurrentSaveGame.IsShipPurchased(PlayerCraftType) && !Disabled;
 		// Unpurchased or disabled ships cannot be selected unless debug-unlocked; deselecting
 		// always works.
-		if (!isPurchased && selected && !DEBUG_Unlocked) return;
+		if (!canSelect && selected && !DEBUG_Unlocked) return;
 
 		Selected = selected;
 

@@ -24,7 +24,7 @@ public class ShipTutorial : MonoBehaviour
 
         flipForced = flip;
 
-	    materialIndex = GetMaterial(weaponType);
+	    materialIndex = GetMaterialIndex(weaponType);
         if (materialIndex == null)
         {
             return;
@@ -42,7 +42,7 @@ public class ShipTutorial : MonoBehaviour
     /// Index into NormalMaterials, which needs at least 5 entries: 0 guns, 1 missiles, 2 bombs, 3
     /// torpedo, 4 rocket; null for others.
     /// </summary>
-    private int? GetMaterial(WeaponType weaponType)
+    private int? GetMaterialIndex(WeaponType weaponType)
     {
         switch (weaponType)
         {
@@ -78,11 +78,11 @@ public class ShipTutorial : MonoBehaviour
 	    }
 
 	    // Pulled 15 units back on z, so it is drawn in front of the ship.
-	    var Reverse = Vector3.back * 15;
+	    var depthOffset = Vector3.back * 15;
 
         Vector3 offset = GetOffsetFromPlacement();
 
-	    transform.position = parent.position + Reverse + offset;
+	    transform.position = parent.position + depthOffset + offset;
 	}
 
     /// <summary>

@@ -38,12 +38,12 @@ public class ShowFinger : MonoBehaviour
         if (Input.GetMouseButton(0))
         {
             
-            var screenPos = camera.ScreenToWorldPoint(Input.mousePosition);
+            var worldPos = camera.ScreenToWorldPoint(Input.mousePosition);
             // z is set to 0 so the marker lies on the gameplay plane, not at the camera's near
             // plane.
-            screenPos.z = 0f;
+            worldPos.z = 0f;
 
-            finger.transform.position = screenPos;
+            finger.transform.position = worldPos;
 
             fingerChild.renderer.enabled = true;
             fingerChild.renderer.material.color = Color.white;

@@ -214,16 +214,16 @@ public class StartButton : MonoBehaviour
     /// </summary>
     public static BattleGroupModel.PlayerCraftType GetLastPrimaryShip()
     {
-        string type = PlayerPrefHelper.LastShipPrimary;
+        string shipName = PlayerPrefHelper.LastShipPrimary;
 
-        if (string.IsNullOrEmpty(type))
+        if (string.IsNullOrEmpty(shipName))
         {
             return BattleGroupModel.PlayerCraftType.Destroyer;
         }
 
         try
         {
-            BattleGroupModel.PlayerCraftType ret = (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), type);
+            BattleGroupModel.PlayerCraftType ret = (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), shipName);
             return ret;
         }
         catch
@@ -237,16 +237,16 @@ public class StartButton : MonoBehaviour
     /// </summary>
     public static BattleGroupModel.PlayerCraftType GetLastSecondaryShip()
     {
-        string type = PlayerPrefHelper.LastShipSecondary;
+        string shipName = PlayerPrefHelper.LastShipSecondary;
 
-        if (string.IsNullOrEmpty(type))
+        if (string.IsNullOrEmpty(shipName))
         {
             return BattleGroupModel.PlayerCraftType.NONE;
         }
 
         try
         {
-            BattleGroupModel.PlayerCraftType ret = (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), type);
+            BattleGroupModel.PlayerCraftType ret = (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), shipName);
             return ret;
         }
         catch

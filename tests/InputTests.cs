@@ -38,7 +38,7 @@ public class InputTests
 
             // The pause button consumes the press: the sea behind it does not start an aim.
             game.Run("press PauseButton");
-            Assert.Empty(world.currentAimPosition);
+            Assert.Empty(world.currentAims);
             game.Run("release");
             Assert.True(world.IsPaused);
             game.Run("click Continue");

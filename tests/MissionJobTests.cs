@@ -176,7 +176,7 @@ public class MissionJobTests
             game.Run("wait 5");
 
             game.Run("press 600 400");
-            var pointer = World.currentAimPosition.Single().TargetPointer;
+            var pointer = World.currentAims.Single().TargetPointer;
             Assert.Equal(Color.white.g, pointer.renderer.sharedMaterial.color.g);
             game.Run("move 10 320");
             Assert.Equal(new Vector3(-470, 0, -300), pointer.transform.position);
@@ -193,9 +193,9 @@ public class MissionJobTests
             World.DEBUG_UIDisabled = true;
             enemy = World.EnemyCrafts.First();
             game.Run("press " + At(enemy.Model.GetLaunchPosition(World.currentWeapon).Value.ToVector3Pos()), "release");
-            Assert.Empty(World.currentAimPosition);
+            Assert.Empty(World.currentAims);
             game.Run("press 600 400");
-            Assert.Single(World.currentAimPosition);
+            Assert.Single(World.currentAims);
             game.Run("release", "wait 3");
             World.DEBUG_UIDisabled = false;
 
@@ -239,7 +239,7 @@ public class MissionJobTests
             Assert.Contains("NoAmmoSecondary", Ears.Heard);
             var marker = UnityEngine.Object.FindObjectsOfType(typeof(NoAmmo)).Cast<NoAmmo>().Single(x => x.renderer.enabled);
             Assert.Equal(armidale.transform.position, marker.transform.position);
-            Assert.Empty(World.currentAimPosition);
+            Assert.Empty(World.currentAims);
             game.Run("release", "wait 1.1");
             Assert.False(marker.gameObject.active);
             Assert.Same(World.World.GetPrimaryShip().Weapon1, World.currentWeapon);
