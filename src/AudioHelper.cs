@@ -80,8 +80,7 @@ public class AudioHelper : MonoBehaviour
     /// </summary>
     private static bool CanSecondaryAudioPlay()
     {
-        int numSounds = NumSounds();
-        return numSounds < maxAudioSounds;
+        return NumSounds() < maxAudioSounds;
     }
 
     public static int NumSounds()
@@ -291,8 +290,7 @@ public class AudioHelper : MonoBehaviour
             time -= Time.deltaTime;
             // time / duckTime falls from 1 to 0 over about 0.1 s, so the volume moves from
             // originalVolume to newVolume.
-            var volume = Mathf.Lerp(newVolume, originalVolume, time / duckTime);
-            audioSource.volume = volume;
+            audioSource.volume = Mathf.Lerp(newVolume, originalVolume, time / duckTime);
             yield return 0;
         }
         // The source can be destroyed during the fade because its holder has a timed Destroy, so
@@ -352,14 +350,12 @@ public class AudioHelper : MonoBehaviour
 
     public static AudioSource PlayExplosion(Vector3 position)
     {
-        var source = PlayAudio(inGameAudio.Explosions, position, SoundType.InGame3D, explosions);
-        return source;
+        return PlayAudio(inGameAudio.Explosions, position, SoundType.InGame3D, explosions);
     }
 
     public static AudioSource PlayUnderExplosion(Vector3 position)
     {
-        var source = PlayAudio(inGameAudio.UnderExplosion, position, SoundType.InGame3D, explosions);
-        return source;
+        return PlayAudio(inGameAudio.UnderExplosion, position, SoundType.InGame3D, explosions);
     }
 
     public static AudioSource PlayHitExplosion(Vector3 position)
@@ -389,14 +385,12 @@ public class AudioHelper : MonoBehaviour
 
     public static AudioSource PlayNavalGunShot(Vector3 position)
     {
-        var source = PlayAudio(inGameAudio.ArmidaleNavalGunLaunch, position, SoundType.InGame3D, gunShots);
-        return source;
+        return PlayAudio(inGameAudio.ArmidaleNavalGunLaunch, position, SoundType.InGame3D, gunShots);
     }
 
     public static AudioSource PlayIowaGunShot(Vector3 position)
     {
-        var source = PlayAudio(inGameAudio.IowaNavalGunLaunch, position, SoundType.InGame3D, gunShots);
-        return source;
+        return PlayAudio(inGameAudio.IowaNavalGunLaunch, position, SoundType.InGame3D, gunShots);
     }
 
     public static void PlayNavalGunShot(GameObject parent, BattleGroupModel.WeaponType weaponType)
@@ -427,8 +421,7 @@ public class AudioHelper : MonoBehaviour
 
     public static AudioSource PlayEnemyMissileLaunch(GameObject parent)
     {
-        var source = PlayAudio(inGameAudio.MissileLaunch, Vector3.zero, parent, SoundType.InGame3D, enemyWeaponShots);
-        return source;
+        return PlayAudio(inGameAudio.MissileLaunch, Vector3.zero, parent, SoundType.InGame3D, enemyWeaponShots);
     }
 
     public void PlayNoAmmo(Vector3 position)
@@ -498,8 +491,7 @@ public class AudioHelper : MonoBehaviour
 
     public static AudioSource Play50CalLaunch(Vector3 position)
     {
-        var source = PlayAudio(inGameAudio.FiftyCalLaunch, position, SoundType.InGame3D, gunShots);
-        return source;
+        return PlayAudio(inGameAudio.FiftyCalLaunch, position, SoundType.InGame3D, gunShots);
     }
 
     public AudioSource PlayCIWSFire(Vector3 position)
@@ -557,8 +549,7 @@ public class AudioHelper : MonoBehaviour
 
     public AudioSource PlayEnemiesDetected()
     {
-        var source = PlayAudio(inGameAudio.VOContactsDetected, Vector3.zero, voiceOverFemale);
-        return source;
+        return PlayAudio(inGameAudio.VOContactsDetected, Vector3.zero, voiceOverFemale);
     }
 
     public AudioSource Play50PercentComplete()

@@ -345,7 +345,7 @@ public partial class GameWorldView : MonoBehaviour
 
 			var playerCraftDatas = SaveGameManager.Instance.playerCraftData;
 
-            var gameplayConstants = SaveGameManager.Instance.gameplayConstants;;
+            var gameplayConstants = SaveGameManager.Instance.gameplayConstants;
 
 			var playerSpawnsList = new PlayerCraftSpawnsList(playerSpawns, playerCraftDatas);
 			// Ship choices and unlocked abilities must be written before UpdateCache so the cache
@@ -377,8 +377,7 @@ public partial class GameWorldView : MonoBehaviour
 		// Random.Range with int arguments excludes the maximum, so this picks conversation1 to
 		// conversation6.
 		var randomChoice = UnityEngine.Random.Range(1, 7);
-		var finalnName = String.Format(prefix, randomChoice);
-		return finalnName;
+		return String.Format(prefix, randomChoice);
 	}
 
 	private void UpdatePlayerSpawnsFromShipSelect(PlayerCraftSpawnsList playerSpawnList)
@@ -674,7 +673,7 @@ public partial class GameWorldView : MonoBehaviour
         if (timeUntilSecondaryTutorial >= 0)
             return;
 
-        currentSecondaryTutorial = UnityEngine.Object.Instantiate(SecondaryTutorialPrefab, GetSecondaryShip().transform.position, Quaternion.identity) as SecondaryShipTutorial; ;
+        currentSecondaryTutorial = UnityEngine.Object.Instantiate(SecondaryTutorialPrefab, GetSecondaryShip().transform.position, Quaternion.identity) as SecondaryShipTutorial;
         currentSecondaryTutorial.Parent = GetSecondaryShip();
         if (!firstSecondaryTutorial)
             currentSecondaryTutorial.SetDestroyTime(5);
@@ -1056,8 +1055,7 @@ public partial class GameWorldView : MonoBehaviour
             direction = new Vector2(diff.x, diff.y);
         }
 
-        Vector2 snapDirection = weapon.GetSnapDirection(direction);
-        return snapDirection;
+        return weapon.GetSnapDirection(direction);
     }
 
     private void UpdateDamageCone(Vector2 direction, IPlayerWeapon weapon, DamageCone cone)
@@ -1089,9 +1087,8 @@ public partial class GameWorldView : MonoBehaviour
         // The angle is in degrees and negated, so a positive angle turns clockwise. Rotating (1,0)
         // by 90 gives (0,-1). Z is dropped to 0.
         float radAngle = (float)(-angle * (Math.PI / 180));
-        Vector3 result = new Vector3((float)(Math.Cos(radAngle) * original.x - Math.Sin(radAngle) * original.y),
+        return new Vector3((float)(Math.Cos(radAngle) * original.x - Math.Sin(radAngle) * original.y),
                  (float)(Math.Sin(radAngle) * original.x + Math.Cos(radAngle) * original.y));
-        return result;
     }
 
 
@@ -1862,8 +1859,7 @@ public partial class GameWorldView : MonoBehaviour
 
 	public PoolObject InstantiateFromPool(PoolObject prefab, Vector3 position, Quaternion rotation)
 	{
-		var pooledObject = poolManager.InstantiateFromPool(prefab, position, rotation);
-		return pooledObject;
+		return poolManager.InstantiateFromPool(prefab, position, rotation);
 	}
 
     internal void DestroyPooled(PoolObject obj)

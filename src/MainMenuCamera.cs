@@ -232,11 +232,9 @@ public class MainMenuCamera : MonoBehaviour
 
 		float distanceToGo = Time.deltaTime * Speed;
 
-		float toArrivedAt = distanceToGo;
-
 		// Arrival is checked against this frame's step so the camera lands exactly on the target
 		// instead of stopping short.
-		if((currentPosition.transform.position - transform.position).magnitude < toArrivedAt)
+		if((currentPosition.transform.position - transform.position).magnitude < distanceToGo)
 		{
 			transform.position = currentPosition.transform.position;
 			currentPosition = null;
@@ -251,7 +249,7 @@ public class MainMenuCamera : MonoBehaviour
 		}
 		else
 		{
-			transform.position = Vector3.MoveTowards(transform.position, currentPosition.transform.position, toArrivedAt);
+			transform.position = Vector3.MoveTowards(transform.position, currentPosition.transform.position, distanceToGo);
 		}
 	}
 

@@ -225,8 +225,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 		while(true){
 			if (!deactivatePing){
 				
-				int numSubs = gameWorld.WorldObjects.NumSubs;
-				if (numSubs > 0){
+				if (gameWorld.WorldObjects.NumSubs > 0){
 					AudioHelper.PlayPing();
 				}
 				yield return new WaitForSeconds(5);
@@ -288,7 +287,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         {
             turret2 = turret2Image.gameObject;
             turret2.transform.position = Model.Weapon2.Position.ToVector3Pos(-30.0f);
-            turret2.transform.transform.right = (-Model.Forward).ToVector3(0);
+            turret2.transform.right = (-Model.Forward).ToVector3(0);
             turret2.renderer.material = turret2Material;
             float size = Model.Weapon2.GetWeaponScale();
             turret2.transform.localScale = new Vector3(size / image.localScale.x, size / image.localScale.y, 1);
@@ -412,7 +411,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
     /// </summary>
     IEnumerator KillIt()
     {
-        AudioSource ciwsLaunchAudio = ((AudioSource)gameWorld.audioHelper.ciwsLaunchSource.audio);
+        AudioSource ciwsLaunchAudio = gameWorld.audioHelper.ciwsLaunchSource.audio;
         AnimationState anim = imageParent.animation["sinking"];
         anim.speed = 0.5f;
         if (IsDead)
@@ -1066,8 +1065,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 		
 		var deltaPos = Model.Position - damageOrigin.Value;
 		
-        var pos = damageOrigin.Value.ToVector3Pos(-30.0f);
-        SpawnExplosion(HitType.HitExplsion, pos, true);
+        SpawnExplosion(HitType.HitExplsion, damageOrigin.Value.ToVector3Pos(-30.0f), true);
 		UpdateDamageSmokeFromModel();
 		
 		// A hit more than 10 units above or below the ship tips it away from the hit. Hits within
@@ -1248,11 +1246,11 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
         
         if (weapon.WeaponType == WeaponType.ClosdeInWeaponSystem)
         {
-            StartCoroutine(FireCIWS(ciwsObject.gameObject, enemy));
+            StartCoroutine(FireCIWS(ciwsObject, enemy));
         }
         else
         {
-            StartCoroutine(Fire50Cal(ciwsObject.gameObject, enemy));
+            StartCoroutine(Fire50Cal(ciwsObject, enemy));
         }
 
     }

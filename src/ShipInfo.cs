@@ -229,8 +229,7 @@ public class ShipInfo : MonoBehaviour
             numAbilitiesUnlockedForPlayer = 0;
         }
 
-        bool unlockable = numAbilitiesUnlockedForPlayer > numAbilitiesUnlocked;
-        return unlockable;
+        return numAbilitiesUnlockedForPlayer > numAbilitiesUnlocked;
     }
 
     private void Update()

@@ -43,8 +43,7 @@ public class ShowHelpFinger : MonoBehaviour
 		// enemy is destroyed.
 		if (enemy.ShowAimpointHelperTime < 0)
 		{
-			var helpPointers = gameWorld.HelpPointers.Count;
-			if (helpPointers > 0) return;
+			if (gameWorld.HelpPointers.Count > 0) return;
 		}
 
 		var posOffset = GetOffsetPosition();

@@ -223,8 +223,7 @@ public class StartButton : MonoBehaviour
 
         try
         {
-            BattleGroupModel.PlayerCraftType ret = (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), shipName);
-            return ret;
+            return (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), shipName);
         }
         catch
         {
@@ -246,8 +245,7 @@ public class StartButton : MonoBehaviour
 
         try
         {
-            BattleGroupModel.PlayerCraftType ret = (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), shipName);
-            return ret;
+            return (BattleGroupModel.PlayerCraftType)Enum.Parse(typeof(BattleGroupModel.PlayerCraftType), shipName);
         }
         catch
         {
