@@ -1594,9 +1594,7 @@ public partial class GameWorldView : MonoBehaviour
     internal void FriendlyDamaged(GameObject gameObject, int? hitPoints, bool nonPlayerShip)
     {
         AudioHelper.PlayHitExplosion(Vector3.zero);
-        // This duration matches SHOW_DAMAGE_TIME, so the alpha fade in IsShowDamageVisible starts
-        // at exactly 1. If one changes, change the other too.
-        showDamageEndTime = Time.time + 1f;
+        showDamageEndTime = Time.time + SHOW_DAMAGE_TIME;
         this.nonPlayerShip = nonPlayerShip;
 
         audioHelper.PlayAlarm(gameObject);        

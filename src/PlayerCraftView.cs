@@ -614,7 +614,7 @@ public class PlayerCraftView : GameObjectView<IPlayerCraft>
 		{
 			EscortPointer = Instantiate(EscortPointer) as GameObject;
 			EscortPointer.transform.parent = this.transform;
-			EscortPointer.transform.localPosition = new Vector3(0,0,0);
+			EscortPointer.transform.localPosition = Vector3.zero;
 			EscortPointer.transform.GetChild(0).renderer.enabled = true;
 			hideEscortPointerTime = gameWorld.GameTime + 20;
 		}

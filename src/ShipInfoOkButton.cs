@@ -38,8 +38,7 @@ public class ShipInfoOkButton : MonoBehaviour
     internal void AbilityUnlock(int UpgradeIndex)
     {
         this.upgradeUnlockIndex = UpgradeIndex;
-        // Material 0 is the same one Init uses for the Unlock type, assuming that enum value is 0.
-        renderer.material = ButtonMaterials[0];
+        renderer.material = ButtonMaterials[(int)ShipInfoOkButtonType.Unlock];
         gameObject.SetActiveRecursively(true);
     }
 }
