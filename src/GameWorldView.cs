@@ -581,7 +581,7 @@ public partial class GameWorldView : MonoBehaviour
 		
 		CurrentPhase = world.Phase;
 		
-		float? amount = IsShowDamageVisible();
+		float? amount = GetShowDamageAmount();
 		
 		// The border shows only while a damage flash is active.
 		HitBorder.renderer.enabled = amount != null;
@@ -953,7 +953,7 @@ public partial class GameWorldView : MonoBehaviour
         }
     }
 
-    private float? IsShowDamageVisible()
+    private float? GetShowDamageAmount()
     {
         if (showDamageEndTime == null)
             return null;
